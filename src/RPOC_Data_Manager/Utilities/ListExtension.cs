@@ -1,0 +1,32 @@
+using Lanrino.RPOC.Parameters;
+using System.Collections.Generic;
+using System;
+
+namespace RPOC_Data_Manager.Utilities
+{
+    public static class ListExtension
+    {
+        /// <summary>
+        /// Sorts in place into ascending CompareTo order. Every element must implement IComparable,
+        /// or the cast throws InvalidCastException.
+        /// </summary>
+        public static void BubbleSort(this IList<Parameter> o)
+        {
+            for (int i = o.Count - 1; i >= 0; i--)
+            {
+                for (int j = 1; j <= i; j++)
+                {
+                    object o1 = o[j-1];
+                    object o2 = o[j];
+                    if (((IComparable)o1).CompareTo(o2) > 0)
+                    {
+                        // Removing o1 shifts o2 down one slot, so reinserting o1 at index j places
+                        // it after o2.
+                        o.Remove((Parameter)o1);
+                        o.Insert(j, (Parameter)o1);
+                    }
+                }
+            }
+        }
+    }
+}
