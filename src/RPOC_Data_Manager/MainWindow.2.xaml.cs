@@ -20,8 +20,7 @@ using RPOC_Data_Manager.Graphing;
 using Lanrino.RPOC.Communications.ModbusSerial;
 using System.Reflection;
 using System.Threading;
-using Microsoft.Windows.Controls.Ribbon;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls.Ribbon;
 
 namespace RPOC_Data_Manager
 {

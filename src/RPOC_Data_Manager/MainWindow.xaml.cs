@@ -11,7 +11,7 @@ using System.Windows.Threading;
 
 namespace RPOC_Data_Manager
 {
-    public partial class MainWindow : Microsoft.Windows.Controls.Ribbon.RibbonWindow
+    public partial class MainWindow : System.Windows.Controls.Ribbon.RibbonWindow
     {
         /// <summary>
         /// Builds the expected-behaviour table for the controller's run-state logic. Each case

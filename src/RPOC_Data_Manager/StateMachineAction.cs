@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using Lanrino.RPOC;
 using System.Windows.Controls;
-using ForeSite_Edge_Data_Manager;
 
 namespace RPOC_Data_Manager {
     public class StateMachineAction

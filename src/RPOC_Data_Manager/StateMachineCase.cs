@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using Lanrino.RPOC;
 using System.Windows.Controls;
-using ForeSite_Edge_Data_Manager;
 
 namespace RPOC_Data_Manager {
 	/// <summary>

@@ -3,8 +3,6 @@ using System.Linq;
 using System.IO;
 using System.Text.RegularExpressions;
 
-using RPOC_Data_Manager.ViewModel;
-using RPOC_Data_Manager.ParameterViews;
 
 namespace RPOC_Data_Manager.Utilities
 {

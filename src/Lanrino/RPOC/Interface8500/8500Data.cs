@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Windows;
 using System.Drawing.Design;
-using System.IO.Protocol.Protocol85xx;
+using static System.IO.Protocol.Protocol85xx;
 
 namespace Lanrino.RPOC.Interface8500
 {
