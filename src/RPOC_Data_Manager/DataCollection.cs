@@ -345,7 +345,7 @@ namespace RPOC_Data_Manager
             else
                 command += ((char)applicationState.CardDataRequest).ToString();
             // which card
-            command += applicationState.CardLocation.ToString();
+            command += ((char)applicationState.CardLocation).ToString();
             // what event should we ask for
             if (applicationState.CardDataRequest == CardDataRequestType.Event)
                 command += String.Format( "{0:X3}", applicationState.EventID);

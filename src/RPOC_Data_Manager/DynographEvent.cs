@@ -411,6 +411,7 @@ namespace RPOC_Data_Manager
             {
                 throw new Exception("Percent run time missing.");
             }
+            fs.Close();
 
             evt.Add(card);
 
