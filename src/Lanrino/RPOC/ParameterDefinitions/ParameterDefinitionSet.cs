@@ -250,7 +250,7 @@ namespace Lanrino.RPOC.ParameterDefinitions
         /// <value>The definitions.</value>
         [Category("Parameters")]
         [Description("Collection of parameter definitions")]
-        public ObservableCollection<ParameterDefinition> Definitions
+        public ParameterDefinitionCollection Definitions
         {
             get { return m_Definitions; }
         }
