@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using RPOC_Data_Manager.Interface;
 using Lanrino.CommonPlatform.Project;
 using Lanrino.CommonPlatform.ParameterConfigurations;
 

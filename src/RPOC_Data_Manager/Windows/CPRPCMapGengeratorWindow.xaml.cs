@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Lanrino;
 using System.Collections.ObjectModel;
 using System.IO;
-using RPOC_Data_Manager.clpApp;
 using System.Windows.Forms;
 using Lanrino.CommonPlatform;
 using Lanrino.CommonPlatform.Project;

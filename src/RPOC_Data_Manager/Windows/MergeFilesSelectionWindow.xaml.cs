@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Microsoft.Win32;
-using RPOC_Data_Manager.clpApp;
 using RPOC_Data_Manager.Utilities;
 
 namespace RPOC_Data_Manager.Windows
