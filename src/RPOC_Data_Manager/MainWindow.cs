@@ -22,7 +22,7 @@ namespace RPOC_Data_Manager
         /// </summary>
         static public readonly DependencyProperty TabRefreshRateProperty = DependencyProperty.Register(
                                                             "TabRefreshRate", typeof(float), typeof(MainWindow),
-                                                            new PropertyMetadata(null));
+                                                            new PropertyMetadata(0f));
 
         /// <summary>
         /// The lower-case name is part of the registration and must be kept as is for bindings by
@@ -30,6 +30,6 @@ namespace RPOC_Data_Manager
         /// </summary>
         static public readonly DependencyProperty isAutoRefreshProperty = DependencyProperty.Register(
                                                             "isAutoRefresh", typeof(bool), typeof(MainWindow),
-                                                            new PropertyMetadata(null));
+                                                            new PropertyMetadata(false));
     }
 }

@@ -31,7 +31,7 @@ namespace RPOC_Data_Manager.Windows
         public bool IsOpen { get; set; }
         static public readonly DependencyProperty TimeStampProperty = DependencyProperty.Register(
                                             "TimeStamp", typeof(bool), typeof(COMTrafficWindow),
-                                            new PropertyMetadata(null));
+                                            new PropertyMetadata(false));
         public bool TimeStamp
         {
             get { return (bool)GetValue(TimeStampProperty); }

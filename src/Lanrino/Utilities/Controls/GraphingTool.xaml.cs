@@ -61,7 +61,7 @@ namespace Lanrino.Utilities.Controls
         private ObservableCollection<UIElement> horizontalGridLines { get; set; }        
 
         public static readonly DependencyProperty ShowVerticalGridLinesProperty =
-            DependencyProperty.Register("ShowVerticalGridLines", typeof(bool), typeof(GraphingTool), new PropertyMetadata(null));
+            DependencyProperty.Register("ShowVerticalGridLines", typeof(bool), typeof(GraphingTool), new PropertyMetadata(false));
         public bool ShowVerticalGridLines
         {
             get { return (bool)GetValue(ShowVerticalGridLinesProperty); }
@@ -69,7 +69,7 @@ namespace Lanrino.Utilities.Controls
         }
 
         public static readonly DependencyProperty ShowHorizontalGridLinesProperty =
-            DependencyProperty.Register("ShowHorizontalGridLines", typeof(bool), typeof(GraphingTool), new PropertyMetadata(null));
+            DependencyProperty.Register("ShowHorizontalGridLines", typeof(bool), typeof(GraphingTool), new PropertyMetadata(false));
         public bool ShowHorizontalGridLines
         {
             get { return (bool)GetValue(ShowHorizontalGridLinesProperty); }
@@ -77,7 +77,7 @@ namespace Lanrino.Utilities.Controls
         }
 
         public static readonly DependencyProperty ScaleToFitProperty =
-            DependencyProperty.Register("ScaleToFit", typeof(bool), typeof(GraphingTool), new PropertyMetadata(null));
+            DependencyProperty.Register("ScaleToFit", typeof(bool), typeof(GraphingTool), new PropertyMetadata(false));
         public bool ScaleToFit
         {
             get { return (bool)GetValue(ScaleToFitProperty); }
@@ -85,7 +85,7 @@ namespace Lanrino.Utilities.Controls
         }
 
         public static readonly DependencyProperty IsZoomProperty =
-            DependencyProperty.Register("IsZoom", typeof(bool), typeof(GraphingTool), new PropertyMetadata(null));
+            DependencyProperty.Register("IsZoom", typeof(bool), typeof(GraphingTool), new PropertyMetadata(false));
         public bool IsZoom
         {
             get { return (bool)GetValue(IsZoomProperty); }
@@ -93,7 +93,7 @@ namespace Lanrino.Utilities.Controls
         }
 
         public static readonly DependencyProperty IsPointerProperty =
-            DependencyProperty.Register("IsPointer", typeof(bool), typeof(GraphingTool), new PropertyMetadata(null));
+            DependencyProperty.Register("IsPointer", typeof(bool), typeof(GraphingTool), new PropertyMetadata(false));
         public bool IsPointer
         {
             get { return (bool)GetValue(IsPointerProperty); }
@@ -101,7 +101,7 @@ namespace Lanrino.Utilities.Controls
         }
 
         public static readonly DependencyProperty ShowCrosshairProperty =
-            DependencyProperty.Register("ShowCrosshair", typeof(bool), typeof(GraphingTool), new PropertyMetadata(null));
+            DependencyProperty.Register("ShowCrosshair", typeof(bool), typeof(GraphingTool), new PropertyMetadata(false));
         public bool ShowCrosshair
         {
             get { return (bool)GetValue(ShowCrosshairProperty); }
