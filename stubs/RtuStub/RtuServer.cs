@@ -110,9 +110,11 @@ namespace RtuStub
                 switch (function)
                 {
                     case "08":
+                        // A number past three hex digits is read on its own.
                         List<int> numbers = new List<int>();
-                        for (int i = 0; i + 3 <= data.Length; i += 3)
-                            numbers.Add(Convert.ToInt32(data.Substring(i, 3), 16));
+                        int width = data.Length > 3 && data.Length % 3 != 0 ? data.Length : 3;
+                        for (int i = 0; i + width <= data.Length; i += width)
+                            numbers.Add(Convert.ToInt32(data.Substring(i, width), 16));
                         return Read(numbers);
                     case "09":
                         int first = Convert.ToInt32(data.Substring(0, 3), 16);
