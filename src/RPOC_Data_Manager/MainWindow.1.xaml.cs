@@ -44,6 +44,8 @@ namespace RPOC_Data_Manager
         private bool isConnected;
         private COMTrafficWindow trafficWindow;
         private CPProjectNavWindow projectNavWindow;
+        private DataCollection dataCollection;
+        private DualAdvancedCardPlotting cardPlotting;
 
         public MainWindow()
         {
@@ -61,6 +63,12 @@ namespace RPOC_Data_Manager
             StatusBar.DataContext = errorHandler;
             RecentDocumentsList.ItemsSource = m_UserSettings.RecentDocuments;
             ShowProject(NewProject(Globals.defaultParamDefFile));
+
+            dataCollection = new DataCollection();
+            EventsTab.DataContext = applicationState;
+            EventsGrid.DataContext = dataCollection;
+            cardPlotting = new DualAdvancedCardPlotting(SurfaceGraph, DownholeGraph);
+            dataCollection.PropertyChanged += DataCollection_PropertyChanged;
         }
 
         #region Start and close
@@ -561,6 +569,107 @@ namespace RPOC_Data_Manager
             applicationState.IsProjectOpen = true;
             m_UserSettings.RecentDocuments.Add(new RecentFile() { Filename = Path.GetFileNameWithoutExtension(path), Filepath = path });
             Title = "RPOC Data Manager - " + applicationState.CurrentProjectName;
+        }
+
+        #endregion
+
+        #region Events and dyno cards
+
+        private void DataCollection_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "CapturedEvent")
+                PlotCards();
+        }
+
+        private void PlotCards()
+        {
+            cardPlotting.ClearGraph();
+            cardPlotting.CreatePointCollectionsList(dataCollection.CapturedEvent);
+            cardPlotting.PlotPointCollections();
+        }
+
+        private void EventType_Changed(object sender, RoutedEventArgs e)
+        {
+            if (FaultEvents == null || AlarmEvents == null || PlainEvents == null)
+                return;
+            applicationState.EventType = (FaultEvents.IsChecked == true ? (int)EventCollectionType.Fault : 0)
+                                       | (AlarmEvents.IsChecked == true ? (int)EventCollectionType.Alarm : 0)
+                                       | (PlainEvents.IsChecked == true ? (int)EventCollectionType.Plain : 0);
+        }
+
+        private void EventsGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            System.Data.DataRowView row = EventsGrid.SelectedItem as System.Data.DataRowView;
+            if (row != null)
+                applicationState.EventID = (ushort)row["eventNum"];
+        }
+
+        private void CollectEvents_Click(object sender, RoutedEventArgs e)
+        {
+            applicationState.TransactionProgress = 0;
+            errorHandler.ShowError(dataCollection.CollectEvents());
+            EventProgress.Value = applicationState.TransactionProgress;
+        }
+
+        private void ClearEvents_Click(object sender, RoutedEventArgs e)
+        {
+            dataCollection.ClearEventData();
+            EventProgress.Value = 0;
+        }
+
+        private void ExportEvents_Click(object sender, RoutedEventArgs e)
+        {
+            SaveFileDialog dialog = new SaveFileDialog() { DefaultExt = Globals.EventFileExt, Filter = "Events (*.wevt)|*.wevt" };
+            if (dialog.ShowDialog(this) == true)
+                dataCollection.PocEventsDataSet.WriteXml(dialog.FileName, System.Data.XmlWriteMode.WriteSchema);
+        }
+
+        private void DownloadCards_Click(object sender, RoutedEventArgs e)
+        {
+            errorHandler.ShowError(dataCollection.DownloadCards());
+            // The download sets CapturedEvent before it adds the points, so plot them again.
+            PlotCards();
+        }
+
+        private void ClearCards_Click(object sender, RoutedEventArgs e)
+        {
+            dataCollection.ClearCardData();
+        }
+
+        /// <summary>
+        /// Saves the cards as a .wdyn file, or the card numbered in the ribbon as a .dyn file.
+        /// </summary>
+        private void ExportCards_Click(object sender, RoutedEventArgs e)
+        {
+            if (dataCollection.CapturedEvent == null)
+            {
+                errorHandler.ShowError(new DataManagerError(Globals.errorCode.ERROR_8500_NO_EVENT, ErrorType.STATUSBAR));
+                return;
+            }
+            SaveFileDialog dialog = new SaveFileDialog() { DefaultExt = Globals.DynoFileExt, Filter = "Cards (*.wdyn)|*.wdyn|One card (*.dyn)|*.dyn" };
+            if (dialog.ShowDialog(this) != true)
+                return;
+            int card;
+            if (dataCollection.IsDynFile(dialog.FileName) && int.TryParse(DynCardNumber.Text, out card))
+                dataCollection.CapturedEvent.SaveToDyn(card, dialog.FileName);
+            else if (dataCollection.IsDynoFile(dialog.FileName))
+                dataCollection.CapturedEvent.SaveToXML(dialog.FileName);
+        }
+
+        private void OpenEventsOrCards_Click(object sender, RoutedEventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog() { Filter = "Events and cards (*.wevt;*.wdyn;*.dyn)|*.wevt;*.wdyn;*.dyn" };
+            if (dialog.ShowDialog(this) != true)
+                return;
+            Exception error = null;
+            if (dataCollection.IsEventFile(dialog.FileName))
+                error = dataCollection.GetEventsFromXML(dialog.FileName);
+            else if (dataCollection.IsDynoFile(dialog.FileName))
+                error = dataCollection.GetDynoFromXML(dialog.FileName);
+            else if (dataCollection.IsDynFile(dialog.FileName))
+                error = dataCollection.GetDynFromXML(dialog.FileName);
+            if (error != null)
+                ErrorHandler.ShowError(error.Message);
         }
 
         #endregion
