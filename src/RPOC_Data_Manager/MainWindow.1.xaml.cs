@@ -73,10 +73,11 @@ namespace RPOC_Data_Manager
 
         #region Start and close
 
+        /// <summary>
+        /// The program starts unconnected, so it asks how to start.
+        /// </summary>
         private void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
-            if (isConnected)
-                return;
             OfflineStartUpWindow startUp = new OfflineStartUpWindow(this);
             startUp.ShowDialog();
             switch (startUp.dialogResult)
