@@ -99,6 +99,35 @@ namespace RPOC_Data_Manager.Tests
         }
 
         [Fact]
+        public void WritableListTakesChangedParametersTheSessionMayWrite()
+        {
+            Parameter sec2 = Of(ParameterType.Word), sec3 = Of(ParameterType.Word), command = Of(ParameterType.Command);
+            sec3.m_paramDef.Security = SecurityLevel.Sec3;
+            foreach (Parameter param in new[] { sec2, sec3, command })
+                param.Value = "5";
+            List<ParameterView> views = new List<ParameterView>();
+            foreach (Parameter param in new[] { sec2, sec3, command })
+                views.Add(new ParameterView() { Number = 1, param = param });
+            ApplicationState state = ApplicationState.GetInstance();
+            List<Parameter> written = new List<Parameter>();
+            try
+            {
+                state.ApplicationMode = RDM_AppModeLevel.UserMode;
+                views.ForEach(v => v.generateUniqueListOfRWParameters(written));
+                Assert.Equal(new[] { sec2 }, written);
+
+                written.Clear();
+                state.ApplicationMode = RDM_AppModeLevel.FSTMode;
+                views.ForEach(v => v.generateUniqueListOfRWParameters(written));
+                Assert.Equal(new[] { sec2, sec3 }, written);
+            }
+            finally
+            {
+                state.ApplicationMode = RDM_AppModeLevel.UserMode;
+            }
+        }
+
+        [Fact]
         public void CreateNewParameterAddsAKnownNumberOnceAndRefusesAnUnknownOne()
         {
             ParameterDatabase database = new ParameterDatabase() { parameterDefinitons = LoadDefault() };
