@@ -84,11 +84,6 @@ namespace Lanrino.RPOC.ParameterDefinitions
             template.Name = Name;
             return template;
         }
-
-        public override string ToString()
-        {
-            return Name;
-        }
     }
 
     /// <summary>

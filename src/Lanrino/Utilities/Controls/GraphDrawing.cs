@@ -12,7 +12,6 @@ namespace Lanrino.Utilities.Controls
     public class GraphDrawing
     {
         public AxisPlotter xAxis, yAxis;
-        public GraphDrawingType type;
         public Polyline drawing;
         /// <summary>
         /// The data in axis units; the axes fit their ranges to it.
@@ -27,7 +26,6 @@ namespace Lanrino.Utilities.Controls
 
         public void CreatePolyLine(PointCollection data, Brush stroke)
         {
-            type = GraphDrawingType.POLY_LINE;
             points = data;
             drawing = new Polyline() { Stroke = stroke, StrokeThickness = 1.5 };
         }
