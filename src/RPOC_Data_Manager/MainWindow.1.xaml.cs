@@ -52,7 +52,13 @@ namespace RPOC_Data_Manager
             applicationState = ApplicationState.GetInstance();
             m_UserSettings = UserSettings.Load();
             pipe = RequestTransmit.GetInstance();
+            // Sends before Connect (offline or after a cancelled dialog) end in a connection error.
+            pipe.setProtocol(applicationState.Protocol_Type);
             errorHandler = ErrorHandler.GetInstance();
+            // The folders the windows list and write into.
+            Directory.CreateDirectory(ProjectFolder);
+            Directory.CreateDirectory(DefinitionFolder);
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Globals.APPLICATION_DIRECTORY, "CPLink"));
             refreshTimer = new DispatcherTimer();
             refreshTimer.Tick += (sender, e) => refreshAllGroupsInTab(ParameterTabs.SelectedItem as ParameterTabView, false);
 
@@ -74,7 +80,8 @@ namespace RPOC_Data_Manager
         #region Start and close
 
         /// <summary>
-        /// The program starts unconnected, so it asks how to start.
+        /// The program starts unconnected, so it asks how to start. Sending and retrieving first ask
+        /// for the project to send or retrieve into.
         /// </summary>
         private void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
@@ -86,10 +93,14 @@ namespace RPOC_Data_Manager
                     Connect(false, ConnectionType.MONITOR);
                     break;
                 case StartupType.SEND:
-                    Connect(false, ConnectionType.SEND);
+                    OpenProject_Click(null, null);
+                    if (applicationState.IsProjectOpen)
+                        Connect(false, ConnectionType.SEND);
                     break;
                 case StartupType.RETRIEVE:
-                    Connect(false, ConnectionType.RETRIEVE);
+                    OpenProject_Click(null, null);
+                    if (applicationState.IsProjectOpen)
+                        Connect(false, ConnectionType.RETRIEVE);
                     break;
                 case StartupType.EXISTING:
                     OpenProject_Click(null, null);
@@ -247,8 +258,9 @@ namespace RPOC_Data_Manager
         }
 
         /// <summary>
-        /// One FC12 write of the parameters in the RTU's hex form; their changed flags are cleared
-        /// when it succeeds.
+        /// FC12 writes of the parameters in the RTU's hex form: a number past three hex digits is
+        /// written on its own with four, as readParameters reads it, the rest in one write. A
+        /// parameter's changed flag is cleared when its write succeeds.
         /// </summary>
         private DataManagerError writeParameters(List<Parameter> parameters)
         {
@@ -264,12 +276,27 @@ namespace RPOC_Data_Manager
                     return new DataManagerError(Globals.errorCode.ERROR_8500_WRITE_FAILED, "P" + parameters[i].Number + ": " + e.Message, ErrorType.POPUP);
                 }
             }
-            string[] response = pipe.FC12_Write(parameters.Select(p => p.Number).ToArray(), values);
+            List<int> plain = new List<int>();
+            for (int i = 0; i < parameters.Count; i++)
+            {
+                if (!pipe.isExtendedRead(parameters[i].Number))
+                {
+                    plain.Add(i);
+                    continue;
+                }
+                DataManagerError alone = pipe.validateResponse(pipe.FC12_Write(parameters[i].Number.ToString("X4") + values[i]));
+                if (alone != null)
+                    return alone;
+                parameters[i].cancelChange(false);
+            }
+            if (plain.Count == 0)
+                return null;
+            string[] response = pipe.FC12_Write(plain.Select(i => parameters[i].Number).ToArray(), plain.Select(i => values[i]).ToArray());
             DataManagerError error = (response == null) ? new DataManagerError(Globals.errorCode.ERROR_8500_WRITE_FAILED, ErrorType.STATUSBAR) : pipe.validateResponse(response);
             if (error == null)
             {
-                foreach (Parameter param in parameters)
-                    param.cancelChange(false);
+                foreach (int i in plain)
+                    parameters[i].cancelChange(false);
             }
             return error;
         }
@@ -495,6 +522,9 @@ namespace RPOC_Data_Manager
                 foreach (ParameterSetView set in tab.paramSetViews)
                     set.linkParameterViewsToDatabase(paramDB, true);
             project.ClearAllHasChangedFlags();
+            // Hidden parameters too: loading set each Value, which marked it changed.
+            foreach (Parameter param in paramDB.Parameters)
+                param.cancelChange(false);
             ShowTabs(null);
         }
 
@@ -687,7 +717,8 @@ namespace RPOC_Data_Manager
 
         /// <summary>
         /// Opens a definition file picked from the program's data folder (or the default file) in
-        /// the editor; only FSTMode may save it.
+        /// the editor; a save writes the default file, or the file named for its product and
+        /// version in the data folder.
         /// </summary>
         private void DefinitionEditor_Click(object sender, RoutedEventArgs e)
         {
@@ -695,7 +726,27 @@ namespace RPOC_Data_Manager
             if (files.ShowDialog() != true)
                 return;
             ConfigFileExtractor file = files.selectedPath ?? new ConfigFileExtractor(DefaultDefinitionFile);
-            new ParameterDefinitionEditorWindow(this, file, applicationState.ApplicationMode == RDM_AppModeLevel.FSTMode).ShowDialog();
+            ParameterDefinitionEditorWindow editor = new ParameterDefinitionEditorWindow(this, file, true);
+            if (editor.ShowDialog() != true)
+                return;
+            try
+            {
+                string path = DefaultDefinitionFile;
+                if (!file.isDefault)
+                {
+                    string[] version = editor.m_Parameters.productVersion.Split('.');
+                    path = Path.Combine(DefinitionFolder, editor.m_Parameters.productName + "_ParameterDefinition_v" + int.Parse(version[0]).ToString("D2")
+                        + int.Parse(version[1]).ToString("D2") + int.Parse(version[2]).ToString("D2") + ".xml");
+                }
+                XmlSerializerNamespaces namespaces = new XmlSerializerNamespaces();
+                namespaces.Add("", "");
+                using (FileStream stream = new FileStream(path, FileMode.Create))
+                    new XmlSerializer(typeof(ParameterDefinitionSet)).Serialize(stream, editor.m_Parameters, namespaces);
+            }
+            catch (Exception except)
+            {
+                ErrorHandler.ShowError("Cannot save the parameter definition: " + except.Message);
+            }
         }
 
         private void Merge_Click(object sender, RoutedEventArgs e)
