@@ -41,8 +41,8 @@ public class DualAdvancedCardPlotting
             return;
         }
 
-        // The card's position is its colour index (black, red, blue, green, brown). It advances
-        // even when a trace is skipped, so a colour stays tied to its card.
+        // The card's position is its colour index (black, red, blue, green, brown, then again).
+        // It advances even when a trace is skipped, so a colour stays tied to its card.
         short index = 0;
         foreach (DynoCard card in dynoEvent.Cards)
         {
@@ -91,9 +91,10 @@ public class DualAdvancedCardPlotting
         //Data collections and statistics
         private List<PointCollection> plist = new List<PointCollection>();
         /// <summary>
-        /// Holds one colour index per plist entry, at the same position, with room for ten entries.
+        /// Holds one colour index per plist entry, at the same position, with room for both traces
+        /// of the 15 cards a request can ask for.
         /// </summary>
-        private Int16[] int16CardColor = new Int16[10];
+        private Int16[] int16CardColor = new Int16[30];
 
         public AdvancedCardPlotting(StandardGraph theDynagraph)
         {
@@ -191,7 +192,7 @@ public class DualAdvancedCardPlotting
             foreach (PointCollection currentPoints in plist)
             {
                 GraphDrawing polyline = new GraphDrawing(thisPositionAxis, thisWeightAxis);
-                polyline.CreatePolyLine(currentPoints, brushColors[int16CardColor[index++]]);
+                polyline.CreatePolyLine(currentPoints, brushColors[int16CardColor[index++] % brushColors.Length]);
                 dynagraph.GraphTool.AddGraphDrawing(polyline);
             }
         }

@@ -282,14 +282,18 @@ namespace RPOC_Data_Manager
                             }
 
                             // Running past the last card during the surface pass switches to the
-                            // downhole pass from card 0; running past it again means every card is
-                            // full and any extra points are ignored.
+                            // downhole pass from the first card with downhole data; running past it
+                            // again means every card is full and any extra points are ignored.
                             if (cardIndex >= CapturedEvent.CardCount)
                             {
                                 if (curType == DynoCard.DynoCardType.Downhole)
                                     break;
                                 curType = DynoCard.DynoCardType.Downhole;
                                 cardIndex = 0;
+                                while (cardIndex < CapturedEvent.CardCount && !CapturedEvent.Cards[cardIndex].HasDownhole)
+                                    cardIndex++;
+                                if (cardIndex >= CapturedEvent.CardCount)
+                                    break;
                             }
 
                             curCard = CapturedEvent.Cards[cardIndex];
