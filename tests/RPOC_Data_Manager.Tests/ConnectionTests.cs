@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO.Ports;
 using System.IO.Protocol;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Lanrino.RPOC.Interface8500;
@@ -75,15 +76,20 @@ namespace RPOC_Data_Manager.Tests
             state.Serial_Port = "COM7";
             state.UnitAddress = "01A";
             state.AutoDetectAddr = false;
-            new UserSettings().Save();
+            UserSettings saved = new UserSettings();
+            foreach (string name in new[] { "A", "B", "C" })
+                saved.RecentDocuments.Add(new RecentFile() { Filename = name, Filepath = name + ".xml" });
+            saved.Save();
 
             state.PortType = true;
             state.RTUAddress = "0.0.0.0";
             state.Serial_Port = "COM1";
             state.UnitAddress = "FFE";
             state.AutoDetectAddr = true;
-            UserSettings.Load();
+            UserSettings loaded = UserSettings.Load();
 
+            Assert.Equal(new[] { "C", "B", "A" }, loaded.RecentDocuments.Select(file => file.Filename));
+            Assert.Equal("2", loaded.RecentDocuments[2].KeyTip);
             Assert.False(state.PortType);
             Assert.Equal("127.0.0.1", state.RTUAddress);
             Assert.Equal("COM7", state.Serial_Port);

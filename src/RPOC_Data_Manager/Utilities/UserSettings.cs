@@ -62,6 +62,11 @@ namespace RPOC_Data_Manager.Utilities
                     {
                         XmlSerializer serializer = new XmlSerializer(typeof(UserSettings));
                         UserSettings o = (UserSettings)serializer.Deserialize(str);
+                        // Each file was read through RecentFileList.Add, which puts it first, so
+                        // the list is turned back to the order saved.
+                        for (int i = 1; i < o.RecentDocuments.Count; i++)
+                            o.RecentDocuments.Move(i, 0);
+                        o.RecentDocuments.ResetKeyTips();
                         //set the above values into the appstate object
                         ApplicationState appStat = ApplicationState.GetInstance();
                         // An element missing from an older file keeps its field initializer, so
