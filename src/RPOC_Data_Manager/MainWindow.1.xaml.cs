@@ -461,7 +461,7 @@ namespace RPOC_Data_Manager
         /// <summary>
         /// The default definition shipped beside the program.
         /// </summary>
-        private static string DefaultDefinitionFile
+        internal static string DefaultDefinitionFile
         {
             get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Globals.PARAMDEFDEFAULT_DIRECTORY, Globals.defaultParamDefFile + ".xml"); }
         }

@@ -332,7 +332,8 @@ namespace RPOC_Data_Manager.Windows
             CPLinkPath += "\\CPLink";
             ConfigFileExtractorWindow myWindow = new ConfigFileExtractorWindow(this, CPLinkPath, null);
             myWindow.ShowDialog();
-            if (myWindow.DialogResult != true)
+            // Default, or Select with no row, picks no converter list.
+            if (myWindow.DialogResult != true || myWindow.selectedPath == null)
             {
                 return false;
             }

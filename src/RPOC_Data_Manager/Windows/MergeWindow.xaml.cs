@@ -365,12 +365,12 @@ namespace RPOC_Data_Manager.Windows
             {
                 string theCommonPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
-                // The name "defaultParameterDefinition" maps to a file at the data folder root;
-                // any other name maps to a file of that name with ".xml" in the Parameter
-                // Definitions subfolder.
+                // The name "defaultParameterDefinition" maps to the default file the main window
+                // loads, beside the program; any other name maps to a file of that name with
+                // ".xml" in the Parameter Definitions subfolder.
                 if (fileParam.paramDefVersion == "defaultParameterDefinition")
                 {
-                    stream = new FileStream(theCommonPath + @"\Lanrino\ForeSite Edge Data Manager\defaultParameterDefinition.xml", FileMode.Open, FileAccess.Read);
+                    stream = new FileStream(MainWindow.DefaultDefinitionFile, FileMode.Open, FileAccess.Read);
                 }
                 else
                 {
