@@ -7,7 +7,8 @@ namespace IWshRuntimeLibrary
 
     /// <summary>
     /// COM interop view of the Windows Script Host shortcut object; the GUID and DispIds must match
-    /// the COM type library exactly, or late-bound calls reach the wrong member.
+    /// the COM type library exactly, or late-bound calls reach the wrong member. The gaps keep each
+    /// declared member in its vtable slot, after the members that are not declared here.
     /// </summary>
     [Guid("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B"), TypeIdentifier, ComImport, DefaultMember("FullName")]
     public interface IWshShortcut
@@ -23,6 +24,7 @@ namespace IWshRuntimeLibrary
             [return: MarshalAs(UnmanagedType.BStr)]
             get;
         }
+        void _VtblGap1_2();
         [DispId(1001)]
         string Description
         {
@@ -33,6 +35,7 @@ namespace IWshRuntimeLibrary
             [param: MarshalAs(UnmanagedType.BStr), In]
             set;
         }
+        void _VtblGap2_5();
         /// <summary>
         /// Only the members declared here can be called; reordering or renumbering DispIds breaks
         /// dispatch.
@@ -47,6 +50,7 @@ namespace IWshRuntimeLibrary
             [param: MarshalAs(UnmanagedType.BStr), In]
             set;
         }
+        void _VtblGap3_5();
         /// <summary>
         /// Writes the shortcut to disk; setting properties alone does not persist anything.
         /// </summary>
