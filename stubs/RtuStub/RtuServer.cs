@@ -31,7 +31,7 @@ namespace RtuStub
         /// An event of the directory: its number, its reason (the event type in the top four
         /// bits), its time in seconds since 2000 and how many dyno cards it holds.
         /// </summary>
-        public class Event
+        private class Event
         {
             public int Number;
             public int Reason;
@@ -40,7 +40,7 @@ namespace RtuStub
             public bool Downhole;
         }
 
-        public List<Event> Events { get; } = new List<Event>()
+        private readonly List<Event> Events = new List<Event>()
         {
             new Event() { Number = 1, Reason = 0x1001, Seconds = 0x31A2B3C0, Cards = 2, Downhole = true },
             new Event() { Number = 2, Reason = 0x2071, Seconds = 0x31A2C1D0, Cards = 3, Downhole = true },
