@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Lanrino;
 using Lanrino.CommonPlatform;
+using Lanrino.CommonPlatform.Maps;
 using Lanrino.CommonPlatform.ParameterConfigurations;
 using Lanrino.CommonPlatform.ParameterDefinitions;
 using RPOC_Data_Manager.Windows;
@@ -46,13 +47,47 @@ namespace RPOC_Data_Manager.Tests
             CP_TagSet tags = new CP_TagSet();
             foreach (string tag in new[] { "PUMP~SPEED", "WELL~DEPTH", "PUMP~FILL", "WELL~SPEED", "ALARM~SPEED" })
                 tags.tagDatabase.Add(new CP_Tag(new CP_ParameterConfiguration() { Tag = tag }, null));
+            tags.tagDatabase.Add(new CP_Tag(new CP_8500MapParameter() { Tag = "MAP~SPEED" }, null));
             tags.quickSort();
 
             Assert.Equal("PUMP~FILL", tags.binarySearchTag("PUMP~FILL").FullTag());
             Assert.Equal("WELL~SPEED", tags.binarySearchTag("WELL~SPEED").FullTag());
             Assert.Null(tags.binarySearchTag("PUMP~DEPTH"));
+            Assert.IsType<CP_8500MapParameter>(tags.binarySearchTag("MAP~SPEED").sourcePtr);
             Assert.Equal(2, tags.Contains("speed", 2).Count);
-            Assert.Equal(3, tags.Contains("speed", 10).Count);
+            Assert.Equal(4, tags.Contains("speed", 10).Count);
+        }
+
+        [Fact]
+        public void ConfigurationsLinkToTheirDefinitionsPastAModuleOrPointWithNone()
+        {
+            CP_ParameterDefinitionFile definition = new CP_ParameterDefinitionFile();
+            definition.Application.AppID = 1;
+            CP_ModuleDefinition moduleDefinition = new CP_ModuleDefinition() { ReplicationTypeNum = 2 };
+            moduleDefinition.Parameter.Add(new CP_ParameterDefinition());
+            definition.Application.Module.Add(moduleDefinition);
+            CP_ParameterDefinitionSet definitions = new CP_ParameterDefinitionSet();
+            definitions.ParamDefFiles.Add(definition);
+
+            CP_ParameterConfigurationSet configurations = new CP_ParameterConfigurationSet();
+            CP_ModuleConfiguration[] modules = new CP_ModuleConfiguration[2];
+            foreach (int number in new[] { 9, 2 })
+            {
+                CP_ParameterConfigurationFile file = new CP_ParameterConfigurationFile();
+                file.Application.AppID = 1;
+                CP_ModuleConfiguration module = modules[configurations.ParamConfigFiles.Count] = new CP_ModuleConfiguration() { ReplicationTypeNum = number };
+                module.Parameter.Add(new CP_ParameterConfiguration());
+                CP_PointConfiguration point = new CP_PointConfiguration() { ReplicationTypeNum = 7 };
+                point.Parameter.Add(new CP_ParameterConfiguration());
+                module.Point.Add(point);
+                file.Application.Module.Add(module);
+                configurations.ParamConfigFiles.Add(file);
+            }
+            configurations.linkConfig2Def(definitions);
+
+            Assert.Null(modules[0].Parameter[0].paramDefinition);
+            Assert.Same(moduleDefinition.Parameter[0], modules[1].Parameter[0].paramDefinition);
+            Assert.Null(modules[1].Point[0].Parameter[0].paramDefinition);
         }
 
         [Fact]

@@ -60,8 +60,8 @@ namespace Lanrino.CommonPlatform
             parentPtr = parent;
             pointedTag = new Collection<object>();
 
-            // Throws if the source type is not in typeDict; type 5 and the map parameter leave
-            // tagLeft null, and CP_TagSet sorting and searching call CompareTo on tagLeft.
+            // Throws if the source type is not in typeDict. Every type sets tagLeft, because
+            // CP_TagSet sorting and searching call CompareTo on it.
             int type = typeDict[source.GetType()];
 
             switch (type)
@@ -107,7 +107,15 @@ namespace Lanrino.CommonPlatform
                     {
                         Lanrino.CommonPlatform.Maps.CP_8500MapParameter temp_map = sourcePtr as Lanrino.CommonPlatform.Maps.CP_8500MapParameter;
                         temp_map.TagStruct = this;
+                        string[] splitTag = temp_map.Tag.Split('~');
+                        tagLeft = splitTag[0];
+                        if (splitTag.Length > 1)
+                            tagRight = splitTag[1];
                     }
+                    break;
+                case 5:
+                    //parameter configuration file
+                    tagLeft = (sourcePtr as Lanrino.CommonPlatform.ParameterConfigurations.CP_ParameterConfigurationFile).Name;
                     break;
                 default:
                     break;

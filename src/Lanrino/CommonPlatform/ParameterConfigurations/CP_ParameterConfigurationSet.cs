@@ -116,9 +116,11 @@ namespace Lanrino.CommonPlatform.ParameterConfigurations
 
                 foreach (CP_ModuleConfiguration modConfig in paramConfigFile.Application.Module )
                 {
-                    // A null result makes the loop below throw NullReferenceException whenever the
-                    // module has parameters or points.
+                    // A module with no matching definition is skipped, as an application with none
+                    // is, and its parameters and points stay unlinked.
                     CP_ModuleDefinition modDef = appDef.linearSearchModule(modConfig.ReplicationTypeNum);
+                    if (modDef == null)
+                        continue;
 
                     // Each module configuration is expected to have exactly one module definition
                     // with a matching ReplicationTypeNum.
@@ -130,9 +132,10 @@ namespace Lanrino.CommonPlatform.ParameterConfigurations
 
                     foreach (CP_PointConfiguration pointConfig in modConfig.Point )
                     {
-                        // A missing point definition gives null, and that throws once the point
-                        // has any parameter.
+                        // A point with no matching definition is skipped in the same way.
                         CP_PointDefinition pointDef = modDef.linearSearchPoint(pointConfig.ReplicationTypeNum);
+                        if (pointDef == null)
+                            continue;
                         for (int i = 0; i < pointConfig.Parameter.Count; i++)
                         {
                             pointConfig.Parameter[i].paramDefinition = pointDef.Parameter[i];

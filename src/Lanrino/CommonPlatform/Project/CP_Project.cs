@@ -223,9 +223,8 @@ namespace Lanrino.CommonPlatform.Project
                 fs = null;
                 try
                 {
-                    // Writes to the bare file name, so the file lands in the current working
-                    // directory, not its original location.
-                    fs = new FileStream(Path.GetFileName(paramDefFile.FilePath), FileMode.Create);
+                    // Writes back over the file it was read from.
+                    fs = new FileStream(paramDefFile.FilePath, FileMode.Create);
                     XmlSerializer xs = new XmlSerializer(typeof(Lanrino.CommonPlatform.ParameterDefinitions.CP_ParameterDefinitionFile));
                     xs.Serialize(fs, paramDefFile);
                     fs.Close();
@@ -258,7 +257,7 @@ namespace Lanrino.CommonPlatform.Project
                 fs = null;
                 try
                 {
-                    fs = new FileStream(Path.GetFileName(paramConfigFile.FilePath), FileMode.Create);
+                    fs = new FileStream(paramConfigFile.FilePath, FileMode.Create);
                     XmlSerializer xs = new XmlSerializer(typeof(Lanrino.CommonPlatform.ParameterConfigurations.CP_ParameterConfigurationFile));
                     xs.Serialize(fs, paramConfigFile);
                     fs.Close();
