@@ -48,12 +48,25 @@ namespace RPOC_Data_Manager.Tests
             Assert.Equal(1, successes);
             Assert.Equal(new[] { "01", "0014", "00FF" }, message.ResultItems[0]);
             Assert.Equal(new[] { "F0" }, message.ResultItems[1]);
+
+            reply = Wire(protocol.Frame("01|0014|00FF~", DeviceType.Slave, "01A"));
+            Assert.Equal("Unknown status code", message.ParseResponse(reply, ref successes)[1]);
+        }
+
+        [Fact]
+        public void CommandOfAnUnlistedFunctionIsCustomWithItsCode()
+        {
+            P8500Command command = new P8500Command(System.IO.Protocol.Protocol85xx.CmdFunction.GetEventDirectory, "000");
+            Assert.Equal(System.IO.Protocol.Protocol85xx.CmdFunction.Custom, command.Function);
+            Assert.Equal("18000", command.ToString());
         }
 
         [Fact]
         public void Command10RequestStringRoundTripsAndMalformedFallsBackToLiveCard()
         {
             Assert.Equal("EF3S201BO005064", new P8500Command10Data("EF3S201BO005064").RequestData);
+            Assert.Equal("EF3S201BO005", new P8500Command10Data("EF3S201BO005").RequestData);
+            Assert.Equal("EF3V01BO005064", new P8500Command10Data("EF3V01BO005064").RequestData);
 
             P8500Command10Data fallback = new P8500Command10Data("XF3S201BO005");
             Assert.Equal(P8500Command10Data.RequestType.LiveCard, fallback.Request_Type);

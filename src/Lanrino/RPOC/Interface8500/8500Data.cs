@@ -39,7 +39,8 @@ namespace Lanrino.RPOC.Interface8500
         public P8500Command(CmdFunction Type, string CmdData)
         {
             // Create returns null for functions it does not list. Those become a custom-command
-            // structure that carries the raw function value as its command byte.
+            // structure that carries the raw function value as its command byte, and the command
+            // is Custom, so setting Function below keeps that structure.
             m_DataStructure = DataStructure.Create(Type);
 
             if (m_DataStructure == null)
@@ -47,6 +48,7 @@ namespace Lanrino.RPOC.Interface8500
                 CustomCommandDataStructure custom = new CustomCommandDataStructure();
                 custom.Command = (byte)Type;
                 m_DataStructure = custom;
+                m_function = CmdFunction.Custom;
             }
 
             // The first RequestData assignment goes to the structure built above.
@@ -1287,7 +1289,7 @@ namespace Lanrino.RPOC.Interface8500
         /// <param name="Data">Initial request data.</param>
         public P8500Command00Data(string Data)
         {
-            m_Type = CmdFunction.ParameterInfo;
+            m_Type = CmdFunction.SimulateKey;
             // Empty input gives an empty key list rather than a parse.
             if (Data.Length > 0)
             {

@@ -497,8 +497,8 @@ namespace Lanrino.RPOC.Interface8500
             }
             else
             {
-                // -1 marks "no count given", but m_Unlimited is not updated here, so the getter
-                // still follows the earlier flag.
+                // No count given: the request is unlimited.
+                m_Unlimited = true;
                 m_NumberOfPoints = -1;
             } /* if */
         }
@@ -515,9 +515,8 @@ namespace Lanrino.RPOC.Interface8500
             } /* if */
 
             s += PositionTypeChars[(int)m_PositionType];
-            // Precision is written for Voltage position as well, although the parser reads it only
-            // for Fractional and Synthesized, so such a string does not parse back the same way.
-            if (m_PositionType != PositionType.Markers)
+            // Precision is written only for Fractional and Synthesized, as the parser reads it.
+            if ((m_PositionType == PositionType.Fractional) || (m_PositionType == PositionType.Synthesized))
             {
                 s += PrecisionChars[(int)m_PositionPrecision];
             } /* if */
@@ -749,14 +748,14 @@ namespace Lanrino.RPOC.Interface8500
                                 data_r[index] = new String[] { c.Substring(0, 2)};
                             }
                         }
-                        else data_r[index] = new String[]{ c.Substring(0, 2) };
+                        else data_r[index] = new String[]{ c };
 
                         // Only the first result code sets the status text. Later codes are looked
                         // up only while it still reads "Success", so the first failure is the one
                         // kept.
                         if (m_response[1] == "Success")
                         {
-                           m_response[1] = ResultText(c.Substring(0, 2));
+                           m_response[1] = ResultText(c.Length >= 2 ? c.Substring(0, 2) : c);
                         }
                         index++;
                     }

@@ -172,7 +172,7 @@ namespace Lanrino.RPOC.Interface8500 {
             string strCmd = "0C";
 
             if (paramNums == null || paramVals == null) return null;
-            if (paramNums.Count() != paramVals.Count()) return null;
+            if (paramNums.Count() != paramVals.Count() || paramNums.Count() == 0) return null;
             for (int i = 0; ; i++) {
                 // A single number above 4095 rejects the whole write, and nothing is sent.
                 if (paramNums[i] > 4095) return null;
@@ -210,7 +210,7 @@ namespace Lanrino.RPOC.Interface8500 {
         public string[] FC13_Write(int paramNum, string[] paramVals) {
             string strCmd = "0D";
 
-            if (paramVals == null) return null;
+            if (paramVals == null || paramVals.Count() == 0) return null;
             strCmd += paramNum.ToString("X3");
             // Values follow the start number, joined by '|'. For example, 16 with {"1","2"} gives
             // "0D010" + "1|2".
@@ -279,7 +279,7 @@ namespace Lanrino.RPOC.Interface8500 {
         }
 
         public string[] ResultItems(int index) {
-            return m_msg.ResultItems[0];
+            return m_msg.ResultItems[index];
         }
 
         public bool isResultItemsEmpty() {
@@ -328,14 +328,16 @@ namespace Lanrino.RPOC.Interface8500 {
             // True selects the serial port. Otherwise TCP is used only for port numbers from 1024
             // to 65535.
             if (applicationState.PortType) {
+                SerialPort port = null;
                 try {
-                    SerialPort port = GetSerialPort();
+                    port = GetSerialPort();
                     if (port != null) {
                         msg = m_msg.Transact(port, req);
                         port.Close();
                         port.Dispose();
                     }
                 } catch (Exception ex) {
+                    if (port != null) port.Dispose();
                     msg = new string[2];
                     msg[0] = "";
                     msg[1] = ex.Message;
@@ -344,10 +346,11 @@ namespace Lanrino.RPOC.Interface8500 {
             }
 
             else if (applicationState.TCP_Port >= 1024 && applicationState.TCP_Port <= 65535) {
+                TcpClient radio = null;
                 try {
                     // A new connection is made for every request. RXTimeout serves both as the
                     // connect timeout and as the receive timeout.
-                    TcpClient radio = new TcpClientWithTimeout(applicationState.RTUAddress, applicationState.TCP_Port, applicationState.RXTimeout).Connect();
+                    radio = new TcpClientWithTimeout(applicationState.RTUAddress, applicationState.TCP_Port, applicationState.RXTimeout).Connect();
                     radio.ReceiveTimeout = applicationState.RXTimeout;
 
                     if (radio.Connected) {
@@ -358,11 +361,14 @@ namespace Lanrino.RPOC.Interface8500 {
                     if (radio != null) radio.Close();
 
                 } catch (Exception ex) {
+                    if (radio != null) radio.Close();
                     msg = new string[2];
                     msg[0] = "";
                     msg[1] = ex.Message;
                 }
 
+            } else {
+                msg = new string[] { "", "TCP port must be from 1024 to 65535" };
             }
 
 
