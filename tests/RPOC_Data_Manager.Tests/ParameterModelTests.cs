@@ -40,6 +40,22 @@ namespace RPOC_Data_Manager.Tests
             List<DataManagerError> errors = definitions.linkDefiniton2Template();
             Assert.Equal(Globals.errorCode.ERROR_MISSING_TEMPLATE, Assert.Single(errors).errCode);
             Assert.Null(definitions.Definitions.GetParameterDefinition(420));
+
+            ParameterDefinitionSet noTemplates = new ParameterDefinitionSet();
+            noTemplates.Definitions.Add(new ParameterDefinition() { Number = 5, Template = "Byte" });
+            Assert.Single(noTemplates.linkDefiniton2Template());
+            Assert.Empty(noTemplates.Definitions);
+        }
+
+        [Fact]
+        public void AnUnnumberedDefinitionTakesTheLowestFreeNumber()
+        {
+            ParameterDefinitionCollection definitions = new ParameterDefinitionCollection();
+            definitions.Add(new ParameterDefinition() { Number = 3 });
+            definitions.Add(new ParameterDefinition() { Number = 1 });
+            ParameterDefinition added = new ParameterDefinition();
+            ((Lanrino.RPOC.PropertyEditorLib.INotifyCollectionChange)definitions).NotifyAdd(added);
+            Assert.Equal(2, added.Number);
         }
 
         [Theory]

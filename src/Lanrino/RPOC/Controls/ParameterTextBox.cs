@@ -132,9 +132,9 @@ namespace Lanrino.RPOC.Controls
 
             int selectionStart = this.SelectionStart;
             // Delete counts only with a character after the caret, and Backspace only with one
-            // before it. Keys that remove nothing leave the box marked unedited.
+            // before it or a selection. Keys that remove nothing leave the box marked unedited.
             if ((e.Key == Key.Delete && selectionStart < this.Text.Length) ||
-                (e.Key == Key.Back && selectionStart > 0)) {
+                (e.Key == Key.Back && (selectionStart > 0 || this.SelectionLength > 0))) {
                 if (displayChangeOnly) {
                     displayChangeOnly = false;
                 }

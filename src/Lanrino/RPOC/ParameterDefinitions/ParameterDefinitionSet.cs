@@ -94,12 +94,11 @@ namespace Lanrino.RPOC.ParameterDefinitions
                     }
                 }
 
-                // Walks the allocated numbers from 1 and stops at the first one that breaks the
-                // run, so num ends as the first gap. For example, 1, 2, 4 gives 3, and 1, 2, 3
-                // gives 4. This finds the lowest gap only when the numbers are stored in ascending
-                // order.
+                // Walks the allocated numbers in ascending order from 1 and stops at the first one
+                // that breaks the run, so num ends as the lowest gap. For example, 1, 2, 4 gives 3,
+                // and 1, 2, 3 gives 4.
                 int num = 1;
-                foreach (int i in this.AllocatedNumbers)
+                foreach (int i in this.AllocatedNumbers.OrderBy(n => n))
                 {
                     if (i != num)
                     {
@@ -421,13 +420,13 @@ namespace Lanrino.RPOC.ParameterDefinitions
 
                 if (Definitions[i].Template != null)
                 {
-                    // Reads m_Templates directly, not the lazy Templates property. If several
-                    // templates share a name, the last match wins.
-                    for (int j = 0; j < m_Templates.Count; j++)
+                    // Reads the lazy Templates property, so a set with no templates links nothing.
+                    // If several templates share a name, the last match wins.
+                    for (int j = 0; j < Templates.Count; j++)
                     {
-                        if (Definitions[i].Template == m_Templates[j].Name)
+                        if (Definitions[i].Template == Templates[j].Name)
                         {
-                            Definitions[i].parameterTemplate = m_Templates[j];
+                            Definitions[i].parameterTemplate = Templates[j];
                         }
                     }
                 }

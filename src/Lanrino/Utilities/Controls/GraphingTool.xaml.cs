@@ -411,7 +411,7 @@ namespace Lanrino.Utilities.Controls
         public void AddGraphDrawing(GraphDrawing newDrawing)
         {
             // The chart keeps at most 20 curves. The oldest is dropped from the list, the canvas
-            // and the new drawing's axes before the new one is added.
+            // and its axes before the new one is added.
             if (drawings.Count >= 20)
             {
                 // remove the oldest drawing
@@ -421,10 +421,9 @@ namespace Lanrino.Utilities.Controls
                 {
                     graphCanvas.Children.Remove(old.drawing);
                 }
-                // Trims the axes of the incoming drawing, which need not be the axes of the
-                // drawing just removed.
-                newDrawing.xAxis.RemoveOldestDrawing();
-                newDrawing.yAxis.RemoveOldestDrawing();                
+                // Trims the axes of the drawing just removed.
+                old.xAxis.RemoveOldestDrawing();
+                old.yAxis.RemoveOldestDrawing();                
             }
             newDrawing.xAxis.AddGraphDrawing(newDrawing);
             newDrawing.yAxis.AddGraphDrawing(newDrawing);
