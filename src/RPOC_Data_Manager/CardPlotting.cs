@@ -75,7 +75,8 @@ namespace RPOC_Data_Manager
 
         //Data collections and statistics
         private List<PointCollection> plist = new List<PointCollection>();
-        private Int16[] int16CardColor = new Int16[10];
+        // Room for both traces of the 15 cards a request can ask for.
+        private Int16[] int16CardColor = new Int16[30];
 
 
         public CardPlotting(Canvas theDynagraph, Canvas xCanvas, Canvas yCanvas)
@@ -222,26 +223,23 @@ namespace RPOC_Data_Manager
             while (ye.MoveNext())
             {
                 TextBlock thisY = (TextBlock)ye.Current;
-                // The children must be TextBlocks ordered top to bottom to match YScale. A label
-                // reading "0" keeps its text, but x still advances.
-                if (thisY.Text != "0")
+                // The children must be TextBlocks ordered top to bottom to match YScale; each
+                // takes its value, a zero as well.
+                thisY.Text = YScale[x].ToString();
+                int tempY = 0;
+                //Just override their canvas setting left and position the next one
+                if (x >= 1 && x <= 3)
                 {
-                    thisY.Text = YScale[x].ToString();
-                    int tempY = 0;
-                    //Just override their canvas setting left and position the next one
-                    if (x >= 1 && x <= 3)
-                    {
-                        // Labels 1 to 3 sit at quarter heights. Both bounds are even thousands, so
-                        // the span divides by four exactly and the ticks land on the same
-                        // quarters.
-                        tempY = (int)(CanvasYScaleHeight * (.25d * x));
-                        Canvas.SetTop(thisY, tempY - 7);
-                        //Divid the cnvasheight by the interval between labels
-                        double ticLocation = ((YScale[0] - YScale[x]) * CanvasYScaleHeight / (YScale[0] - YScale[4]));
-                        // Y ticks run 10 px in from the left edge of the plot canvas.
-                        YTicks.Add(new Point(0, ticLocation));
-                        YTicks.Add(new Point(10, ticLocation));
-                    }
+                    // Labels 1 to 3 sit at quarter heights. Both bounds are even thousands, so
+                    // the span divides by four exactly and the ticks land on the same
+                    // quarters.
+                    tempY = (int)(CanvasYScaleHeight * (.25d * x));
+                    Canvas.SetTop(thisY, tempY - 7);
+                    //Divid the cnvasheight by the interval between labels
+                    double ticLocation = ((YScale[0] - YScale[x]) * CanvasYScaleHeight / (YScale[0] - YScale[4]));
+                    // Y ticks run 10 px in from the left edge of the plot canvas.
+                    YTicks.Add(new Point(0, ticLocation));
+                    YTicks.Add(new Point(10, ticLocation));
                 }
                 x++;
             }
@@ -349,7 +347,7 @@ namespace RPOC_Data_Manager
                 // Create a Polyline element that uses this PointCollection. 
                 Polyline myPolyline = new Polyline();
 
-                myPolyline.Stroke = brushColors[cIndex];
+                myPolyline.Stroke = brushColors[cIndex % brushColors.Length];
                 myPolyline.StrokeThickness = 1;
                 myPolyline.Points = canvasPoints;
 

@@ -169,7 +169,7 @@ namespace RPOC_Data_Manager
                         response = (String[])RequestTransmit.convertResponseToParameterValues(
                             response[0].Substring(RequestTransmit.resultDataStartIndx, datalen));
                     else
-                        errors = new DataManagerError(Globals.errorCode.ERROR_8500_SHORT_HEADER, ErrorType.POPUP);
+                        return new DataManagerError(Globals.errorCode.ERROR_8500_SHORT_HEADER, ErrorType.POPUP);
 
                     // Check motor status bits.
                     ushort motorstat;

@@ -104,6 +104,7 @@ namespace RPOC_Data_Manager.Tests
             File.WriteAllLines(file, lines);
             Assert.IsType<FormatException>(data.GetDynFromXML(file));
             Assert.Null(data.CapturedEvent);
+            File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         }
 
         [Fact]
