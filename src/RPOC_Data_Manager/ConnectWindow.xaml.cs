@@ -118,10 +118,12 @@ namespace RPOC_Data_Manager
                     return x.CompareTo(y);
             });
             
-            // If the saved port is gone, the first port in the list is used. On an empty list the
-            // saved port is left as it was.
+            // If the saved port is gone, the first port in the list is used, and the port box is
+            // told, since applicationState does not notify. On an empty list the saved port is
+            // left as it was.
             if(PortNames.Count > 0 && !PortNames.Contains(applicationState.Serial_Port)){
                 applicationState.Serial_Port = PortNames[0];
+                Serial_Port.GetBindingExpression(ComboBox.SelectedItemProperty).UpdateTarget();
             }
         }
 

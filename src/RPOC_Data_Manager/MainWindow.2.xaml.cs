@@ -269,9 +269,9 @@ namespace RPOC_Data_Manager
                                 refreshAllGroupsInTab(tabView, false);
                                 // The snapshot is taken again on every pass before the 2 s sleep,
                                 // so this compares two consecutive polls, not the state from
-                                // before the bypass write. The loop ends only when a poll shows
-                                // 420 sorting after the previous one. It has no pass limit, so it
-                                // keeps polling for as long as the state stays the same or falls.
+                                // before the bypass write. The loop ends when a poll shows 420
+                                // sorting after the previous one, or after 30 polls (a minute).
+                                int polls = 0;
                                 do
                                 {
                                     sMData[1] = param400ParamView.param.Value;
@@ -279,7 +279,7 @@ namespace RPOC_Data_Manager
                                     System.Threading.Thread.Sleep(2000);
                                     refreshAllGroupsInTab(tabView, false);
                                 }
-                                while (sMData[2].CompareTo(param420ParamView.param.Value) >= 0);          //enum can be compared as a string iff the enumBit are ascending
+                                while (sMData[2].CompareTo(param420ParamView.param.Value) >= 0 && ++polls < 30);          //enum can be compared as a string iff the enumBit are ascending
                                 break;
                             case bypassState.NORMAL:
                                 refreshAllGroupsInTab(tabView, false);
@@ -409,12 +409,13 @@ namespace RPOC_Data_Manager
                             break;
                     }
 
-                    // Only the SENSE actions wait on the state here. They use the same rise and
-                    // stop-rising tests as the MOVING and STOPPED bypass steps.
+                    // Only the SENSE actions wait on the state here. They use the same rise (at
+                    // most 30 polls) and stop-rising tests as the MOVING and STOPPED bypass steps.
                     switch (tAction.Action)
                     {
                         case testActions.SENSE_ON:
                             refreshAllGroupsInTab(tabView, false);
+                            int polls = 0;
                             do
                             {
                                 sMData[1] = param400ParamView.param.Value;
@@ -422,7 +423,7 @@ namespace RPOC_Data_Manager
                                 System.Threading.Thread.Sleep(2000);
                                 refreshAllGroupsInTab(tabView, false);
                             }
-                            while (sMData[2].CompareTo(param420ParamView.param.Value) >= 0);          //enum can be compared as a string iff the enumBit are ascending
+                            while (sMData[2].CompareTo(param420ParamView.param.Value) >= 0 && ++polls < 30);          //enum can be compared as a string iff the enumBit are ascending
                             break;
                         case testActions.SENSE_OFF:
                             refreshAllGroupsInTab(tabView, false);

@@ -103,6 +103,9 @@ namespace RPOC_Data_Manager.Tests
             parser.addParameterToList(p31);
             Assert.Null(parser.Evaluate(result));
             Assert.Equal("7", result.Value);
+            List<Parameter> toRead = new List<Parameter> { p20 };
+            new ParameterView() { param = result, Parser = parser }.generateUniqueListOfParameters(toRead, new List<ParameterView>());
+            Assert.Equal(new[] { p20, p31 }, toRead);
 
             p31.SetFromRTU("FFF6");
             parser.Expression = "P20 / (P31 - 65526)";

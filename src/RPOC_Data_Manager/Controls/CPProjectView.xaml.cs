@@ -141,6 +141,8 @@ namespace RPOC_Data_Manager.Controls
         {
             myConverterList = coverterList;
             cpProject = linkedProject;
+            // The old project's file has no row in the new list.
+            selectedAppFile = null;
             ApplicationList.ItemsSource = cpProject.paramConfigurations.ParamConfigFiles;
 
         }

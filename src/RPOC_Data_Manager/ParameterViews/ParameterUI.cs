@@ -453,8 +453,8 @@ namespace RPOC_Data_Manager.ParameterViews
             int[] paramList;
             String strMsg = null;
 
-            // The index moves forward only on success or removal. With removeIfMissing false, a
-            // failing view would be tried again forever.
+            // The index moves forward on success, and past a failing view that is kept; a removed
+            // view's place is taken by the next one.
             for (int i = 0; i < parameterViews.Count; )
             {
                 strMsg = null;
@@ -555,10 +555,6 @@ namespace RPOC_Data_Manager.ParameterViews
                                         pview.Number = paramPosition.Number;
                                         pview.param = paramPosition;
                                         hiddenparamViews.Add(pview);
-                                        // This break exits the transform loop once a new hidden
-                                        // view has been added, so later indirect transforms are
-                                        // not handled.
-                                        break;
                                     }
                                 }
                             }
@@ -599,6 +595,10 @@ namespace RPOC_Data_Manager.ParameterViews
                     {
                         parameterViews.RemoveAt(i);
                         strMsg += "\nRemoving parameter from view.";
+                    }
+                    else
+                    {
+                        i++;
                     }
                     MessageBox.Show(strMsg);
                 }
@@ -704,10 +704,9 @@ namespace RPOC_Data_Manager.ParameterViews
                 paramParsedList.Add(this);
                 foreach (Parameter paramParsed in Parser.paramList) // params within parser
                 {
-                    // The first operand that is a Command, or that is already in the list, ends
-                    // the method, so any operands after it are skipped.
+                    // An operand that is a Command, or that is already in the list, is skipped.
                     if (paramParsed.m_paramDef.parameterTemplate.ParamType == ParameterType.Command || paramDBList.Contains(paramParsed))
-                        return;
+                        continue;
                     else
                         paramDBList.Add(paramParsed);
                 }

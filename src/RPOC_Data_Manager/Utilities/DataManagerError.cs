@@ -86,10 +86,10 @@ namespace RPOC_Data_Manager.Utilities
                 return false;
             }
             // With free text, only the text is compared and errType is ignored. Without it, the
-            // type, code and post info must all match.
+            // other must have no text either, and the type, code and post info must all match.
             if (errorText != null) { return errorText.Equals(other.errorText); }
             else {
-                return (errType.Equals(other.errType)) && (errCode.Equals(other.errCode)) &&
+                return other.errorText == null && (errType.Equals(other.errType)) && (errCode.Equals(other.errCode)) &&
                     string.Equals(postErrorInfo, other.postErrorInfo);
             }
         }

@@ -231,9 +231,9 @@ namespace RPOC_Data_Manager.Utilities
 
                 foreach (char c in ups)
                 {
-                    // Char.IsDigit is also true for Unicode decimal digits outside '0'-'9', and (c
-                    // - '0') does not give their values.
-                    if (Char.IsDigit(c))
+                    // Only '0'-'9' count as digits; other Unicode decimal digits make the text
+                    // invalid.
+                    if (c >= '0' && c <= '9')
                     {
                         // The cast drops the higher bits without any error, so more than 4
                         // significant hex digits wrap around. For example, "12345" parses as
