@@ -76,7 +76,7 @@ namespace RPOC_Data_Manager.Tests
                 CP_ParameterConfigurationFile file = new CP_ParameterConfigurationFile();
                 file.Application.AppID = 1;
                 CP_ModuleConfiguration module = modules[configurations.ParamConfigFiles.Count] = new CP_ModuleConfiguration() { ReplicationTypeNum = number };
-                module.Parameter.Add(new CP_ParameterConfiguration());
+                module.Parameter.Add(new CP_ParameterConfiguration() { Tag = "M" + number + "~P" });
                 CP_PointConfiguration point = new CP_PointConfiguration() { ReplicationTypeNum = 7 };
                 point.Parameter.Add(new CP_ParameterConfiguration());
                 module.Point.Add(point);
@@ -88,6 +88,13 @@ namespace RPOC_Data_Manager.Tests
             Assert.Null(modules[0].Parameter[0].paramDefinition);
             Assert.Same(moduleDefinition.Parameter[0], modules[1].Parameter[0].paramDefinition);
             Assert.Null(modules[1].Point[0].Parameter[0].paramDefinition);
+
+            CP_TagSet tags = new CP_TagSet();
+            foreach (CP_ModuleConfiguration module in modules)
+                tags.tagDatabase.Add(new CP_Tag(module.Parameter[0], module));
+            tags.quickSort();
+            tags.linkTags();
+            Assert.Null(tags.binarySearchTag("M9~P").pointerTag);
         }
 
         [Fact]

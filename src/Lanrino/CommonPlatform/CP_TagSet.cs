@@ -260,7 +260,8 @@ namespace Lanrino.CommonPlatform
 
         /// <summary>
         /// Requires the sort to be done: each tag-typed parameter looks up the tag named by its
-        /// value and links both directions; unresolved names are left unlinked.
+        /// value and links both directions; unresolved names, and parameters with no linked
+        /// definition, are left unlinked.
         /// </summary>
         public void linkTags()
         {
@@ -269,7 +270,7 @@ namespace Lanrino.CommonPlatform
                 if (tag.sourcePtr is Lanrino.CommonPlatform.ParameterConfigurations.CP_ParameterConfiguration)
                 {
                     Lanrino.CommonPlatform.ParameterConfigurations.CP_ParameterConfiguration param = tag.sourcePtr as Lanrino.CommonPlatform.ParameterConfigurations.CP_ParameterConfiguration;
-                    if (param.paramDefinition.DataType == Lanrino.CommonPlatform.ParameterDefinitions.CP_Datatype.DT_TAG)
+                    if (param.paramDefinition != null && param.paramDefinition.DataType == Lanrino.CommonPlatform.ParameterDefinitions.CP_Datatype.DT_TAG)
                     {
                         CP_Tag targetTag = binarySearchTag(param.Value);
                         if (targetTag != null)
