@@ -24,6 +24,11 @@ namespace RPOC_Data_Manager.Tests
             ConfigFileExtractor plain = new ConfigFileExtractor("/data/defaultParameterDefinition.xml");
             Assert.True(plain.isDefault);
             Assert.Null(plain.productVersion);
+
+            ConfigFileExtractor unversioned = new ConfigFileExtractor("/data/RPC_Std.xml");
+            Assert.False(unversioned.isDefault);
+            Assert.Equal("RPC", unversioned.productName);
+            Assert.Null(unversioned.productVersion);
         }
 
         [Fact]

@@ -314,8 +314,8 @@ namespace RPOC_Data_Manager.Windows
             }
             catch (Exception ex)
             {
-                // If serialization throws, the stream stays open, because Close is only reached
-                // when writing succeeds.
+                if (fs != null)
+                    fs.Close();
                 MessageBox.Show("Error Saving File: " + ex.Message);
             }
         }
@@ -458,11 +458,11 @@ namespace RPOC_Data_Manager.Windows
                             CP_ParameterConfiguration paramConfig = tag.sourcePtr as CP_ParameterConfiguration;
                             mapParam.DataType = paramConfig.paramDefinition.DataType;
                             mapParam.Unit = paramConfig.paramDefinition.Unit;
-                            // This container tag is linked to the configuration but not stored
-                            // anywhere after this block.
+                            // The container tag is the map parameter's TagStruct; it points at the
+                            // configuration, whose tag lists the map parameter, as linkTags does.
                             CP_Tag mapContainerTag = new CP_Tag(mapParam,null);
                             mapContainerTag.pointerTag = paramConfig;
-                            tag.pointedTag.Add(rowItem);
+                            tag.pointedTag.Add(mapParam);
                             mapSlave.Parameter.Add(mapParam);
                             break;
                     }

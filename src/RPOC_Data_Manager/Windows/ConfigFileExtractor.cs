@@ -14,7 +14,8 @@ namespace RPOC_Data_Manager.Windows
 
         /// <summary>
         /// Parses names of the form Name_x_Vddmmnn: the third underscore part, minus its first
-        /// character, is split into three two-digit groups.
+        /// character, is split into three two-digit groups. A name with an underscore but no such
+        /// part keeps its product name and gets no version.
         /// </summary>
         public ConfigFileExtractor(String path)
         {
@@ -32,7 +33,9 @@ namespace RPOC_Data_Manager.Windows
             }
 
             this.productName = bits[0];
-            // Needs at least three parts and seven characters in the third; shorter names throw.
+            // Needs at least three parts and seven characters in the third.
+            if (bits.Length < 3 || bits[2].Length < 7)
+                return;
             this.productVersion = bits[2];
             this.productVersion = (this.productVersion.Substring(1));
             // E.g. "V010230" becomes "01.02.30".

@@ -57,7 +57,9 @@ namespace RPOC_Data_Manager.Windows
         /// </summary>
         private void SelectBtn_Click(object sender, RoutedEventArgs e)
         {
-            // May be null when nothing is selected, yet the dialog still returns true.
+            // With nothing selected the dialog stays open, so true with no selection means Default.
+            if (this.lbList.SelectedItem == null)
+                return;
             this.selectedPath = this.lbList.SelectedItem as ConfigFileExtractor;
             this.DialogResult = true;
             this.Close();

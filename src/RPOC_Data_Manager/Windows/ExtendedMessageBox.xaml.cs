@@ -137,22 +137,24 @@ namespace RPOC_Data_Manager.Windows
         /// <summary>
         /// The same handler serves both lists. A click bubbling from a radio inside the ListBox
         /// selects that radio's row, which updates UserRadioSelection through the SelectedIndex
-        /// binding. A click on a command button closes the dialog, and UserButtonSelection never
-        /// changes from 0.
+        /// binding. A click on a command button sets UserButtonSelection to its index and closes
+        /// the dialog.
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             if (sender != null &&  sender is ListBox)
             {
                 ListBox parent = sender as ListBox;
-                // The radio's DataContext is its string item; with repeated strings
-                // ContainerFromItem finds the first match, not always the row that was clicked.
-                object dataItem = (e.OriginalSource as FrameworkElement).DataContext;
-                ListBoxItem container = parent.ItemContainerGenerator.ContainerFromItem(dataItem) as ListBoxItem;
+                // The row is the one that holds the clicked radio, so repeated strings are told
+                // apart.
+                ListBoxItem container = ItemsControl.ContainerFromElement(parent, e.OriginalSource as DependencyObject) as ListBoxItem;
                 container.IsSelected = true;
             }
             else
             {
+                // The button's container in the button list gives its index.
+                DependencyObject button = (sender as FrameworkElement).TemplatedParent;
+                UserButtonSelection = ItemsControl.ItemsControlFromItemContainer(button).ItemContainerGenerator.IndexFromContainer(button);
                 this.DialogResult = true;
                 this.Close(); 
             }

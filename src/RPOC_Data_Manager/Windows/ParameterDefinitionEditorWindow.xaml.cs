@@ -60,8 +60,10 @@ namespace RPOC_Data_Manager.Windows
             this.DataContext = this;
 
             // The file is loaded before InitializeComponent so the bindings see m_Parameters on
-            // first layout; if loading fails m_Parameters stays null and the sort below throws.
+            // first layout; if loading fails an empty set is edited.
             this.openFileBtn_Click(null, null);
+            if (this.m_Parameters == null)
+                this.m_Parameters = new ParameterDefinitionSet();
             // sort Templates.
             ((this.m_Parameters.Templates as ParameterTemplateSet)).quickSort();
 
@@ -195,10 +197,10 @@ namespace RPOC_Data_Manager.Windows
                     each.Selections = null;
                 }
 
-                if (tempSelectionBuffer != null)
+                if (!string.IsNullOrEmpty(tempSelectionBuffer))
                 {
-                    // Splits on CRLF or bare LF; an empty buffer yields one empty selection, not
-                    // an empty list.
+                    // Splits on CRLF or bare LF; an empty buffer leaves the template with no
+                    // selections.
                     string[] sels = tempSelectionBuffer.Split(new String[] { "\r\n", "\n" }, StringSplitOptions.None);
                     each.Selections = new ObservableCollection<string>(sels);
                 }
@@ -233,11 +235,11 @@ namespace RPOC_Data_Manager.Windows
             if(this.lbTemplate.SelectedItem != null)
             {
                 (this.lbTemplate.SelectedItem as ParameterTemplate).Transforms = new ObservableCollection<VXForm>();
-                // Stepping the selection away and back forces the bound views to re-read the
-                // template after its Transforms object is replaced; at the last index the first
-                // step does nothing.
-                this.lbTemplate.SelectedIndex = this.lbTemplate.SelectedIndex + 1;
-                this.lbTemplate.SelectedIndex = this.lbTemplate.SelectedIndex - 1;
+                // Clearing the selection and selecting the template again forces the bound views
+                // to re-read it after its Transforms object is replaced.
+                int index = this.lbTemplate.SelectedIndex;
+                this.lbTemplate.SelectedIndex = -1;
+                this.lbTemplate.SelectedIndex = index;
             }
         }
 
@@ -400,8 +402,9 @@ namespace RPOC_Data_Manager.Windows
         {
             // Re-selecting the current definition makes lbTable_SelectionChanged look up its
             // template again after the name edit.
-            this.lbTable.SelectedIndex = this.lbTable.SelectedIndex + 1;
-            this.lbTable.SelectedIndex = this.lbTable.SelectedIndex - 1;
+            int index = this.lbTable.SelectedIndex;
+            this.lbTable.SelectedIndex = -1;
+            this.lbTable.SelectedIndex = index;
         }
 
         /// <summary>
@@ -438,8 +441,7 @@ namespace RPOC_Data_Manager.Windows
                 else
                 {
                     // Empty text never enables adding a template.
-                    if(this.TempSearch.Text.Length > 0)
-                        this.canAddTemp = true;
+                    this.canAddTemp = this.TempSearch.Text.Length > 0;
                 }
             }
         }
@@ -459,7 +461,8 @@ namespace RPOC_Data_Manager.Windows
                     {
                         this.lbTemplate.SelectedIndex += 1;
                     }
-                    this.TempSearch.Text = (this.lbTemplate.SelectedItem as ParameterTemplate).Name;
+                    if (this.lbTemplate.SelectedItem != null)
+                        this.TempSearch.Text = (this.lbTemplate.SelectedItem as ParameterTemplate).Name;
                     break;
 
                 case Key.Up:
@@ -468,7 +471,8 @@ namespace RPOC_Data_Manager.Windows
                     {
                         this.lbTemplate.SelectedIndex -= 1;
                     }
-                    this.TempSearch.Text = (this.lbTemplate.SelectedItem as ParameterTemplate).Name;
+                    if (this.lbTemplate.SelectedItem != null)
+                        this.TempSearch.Text = (this.lbTemplate.SelectedItem as ParameterTemplate).Name;
                     break;
 
                 case Key.Delete:
@@ -588,17 +592,23 @@ namespace RPOC_Data_Manager.Windows
         {
             if (!this.FilePath.isDefault)
             {
-                // productVersion is expected as three dot-separated integers; fewer parts or
-                // non-numbers throw here.
-                string[] versions = this.m_Parameters.productVersion.Split('.');
+                // productVersion must be three dot-separated integers; anything else is refused
+                // and the window stays open.
+                string[] versions = (this.m_Parameters.productVersion ?? "").Split('.');
+                int major, minor, build;
+                if (versions.Length < 3 || !int.TryParse(versions[0], out major) || !int.TryParse(versions[1], out minor) || !int.TryParse(versions[2], out build))
+                {
+                    MessageBox.Show(this, "The product version must be three numbers separated by dots, e.g. 1.2.30.", "Save Definition File", MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
 
                 // Pads each part to two digits to match the file name form, e.g. "1.2.30" becomes
                 // "01.02.30".
-                string perVersion = int.Parse(versions[0]).ToString("D2") + "." + int.Parse(versions[1]).ToString("D2") + "." + int.Parse(versions[2]).ToString("D2");
+                string perVersion = major.ToString("D2") + "." + minor.ToString("D2") + "." + build.ToString("D2");
 
                 // Confirmation is asked only when name and version both match the opened file; the
                 // default file is never asked about.
-                if (this.FilePath.productName.CompareTo(this.m_Parameters.productName) == 0 && this.FilePath.productVersion.CompareTo(perVersion) == 0)
+                if (this.FilePath.productName.CompareTo(this.m_Parameters.productName) == 0 && perVersion.CompareTo(this.FilePath.productVersion) == 0)
                 {
                     if (MessageBox.Show(this, "Product name and product version remain unchanged." +
                                                "Change the version if you would like to create a new file. Otherwise, are you sure you want to override the current file?",
@@ -624,10 +634,11 @@ namespace RPOC_Data_Manager.Windows
             if(this.lbTemplate.SelectedItem != null)
             {
                 (this.lbTemplate.SelectedItem as ParameterTemplate).LabelDefinition = new ParameterLabel();
-                // Same step-away-and-back as addTransform_Click, to refresh the views after the
+                // Same clear-and-reselect as addTransform_Click, to refresh the views after the
                 // label is replaced.
-                this.lbTemplate.SelectedIndex = this.lbTemplate.SelectedIndex + 1;
-                this.lbTemplate.SelectedIndex = this.lbTemplate.SelectedIndex - 1;
+                int index = this.lbTemplate.SelectedIndex;
+                this.lbTemplate.SelectedIndex = -1;
+                this.lbTemplate.SelectedIndex = index;
             }
         }
     }
