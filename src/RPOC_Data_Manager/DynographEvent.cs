@@ -269,19 +269,13 @@ namespace RPOC_Data_Manager
             XmlSerializer s = new XmlSerializer(typeof(DynographEvent));
 
             // Create a FileStream for reading the file with FileMode.Open.
-            FileStream fs = new FileStream(filename, FileMode.Open);
+            using FileStream fs = new FileStream(filename, FileMode.Open);
 
             // Call the Deserialize method to deserialize the object.
-            DynographEvent evt;
-            try
-            {
-                evt = (DynographEvent) s.Deserialize(fs);
-            }
-            finally
-            {
-                // Close the FileStream.
-                fs.Close();
-            }
+            DynographEvent evt = (DynographEvent) s.Deserialize(fs);
+            
+            // Close the FileStream.
+            fs.Close();
 
             return evt;
         }
@@ -297,131 +291,126 @@ namespace RPOC_Data_Manager
 
             DynoCard.DynoCardType card_type = DynoCard.DynoCardType.Surface;
 
-            StreamReader fs = new StreamReader(filename);
-            try
+            using StreamReader fs = new StreamReader(filename);
+
+            string Line;
+            if((Line = fs.ReadLine()) == null)
             {
-                string Line;
-                if((Line = fs.ReadLine()) == null)
-                {
-                    throw new Exception("Missing # of POS & Load points.");
-                }
+                throw new Exception("Missing # of POS & Load points.");
+            }
 
-                // Parse throws on text that is not a number or does not fit in 16 bits, so a negative
-                // count fails there before the zero check is reached.
-                card.PointCount = UInt16.Parse(Line);
-                if (card.PointCount <= 0)
-                {
-                    throw new Exception("# of POS & Load points is zero.");
-                }
+            // Parse throws on text that is not a number or does not fit in 16 bits, so a negative
+            // count fails there before the zero check is reached.
+            card.PointCount = UInt16.Parse(Line);
+            if (card.PointCount <= 0)
+            {
+                throw new Exception("# of POS & Load points is zero.");
+            }
 
-                string[] pointLine;
-                DataPoint surf_point;
-                for (int point = 0; point < card.PointCount; point++)
-                {
-                    if ((Line = fs.ReadLine()) == null)
-                    {
-                        throw new Exception("Missing POS & Load points.");
-                    }
-
-                    // Checked before each add, so a card shorter than the declared count fails here
-                    // rather than overrunning.
-                    if(card.Full(card_type))
-                    {
-                        throw new Exception("POS & Load buffer overflow.");
-                    }
-
-                    pointLine = Line.Split(',');
-
-                    // The load is truncated to an integer; position keeps its fraction.
-                    surf_point = new DataPoint(float.Parse(pointLine[0]), (int)float.Parse(pointLine[1]));
-
-                    card.AddPoint(card_type, surf_point);
-
-                    if(surf_point.Load < evt.CardsMinLoad)
-                    {
-                        evt.CardsMinLoad = surf_point.Load;
-                    }
-                    if (surf_point.Load > evt.CardsMaxLoad)
-                    {
-                        evt.CardsMaxLoad = surf_point.Load;
-                    }
-                    if (surf_point.Position < evt.CardsMinPosn)
-                    {
-                        evt.CardsMinPosn = surf_point.Position;
-                    }
-                    if (surf_point.Position > evt.CardsMaxPosn)
-                    {
-                        evt.CardsMaxPosn = surf_point.Position;
-                    }
-                }
-
-                // 90% sure not used
-                if ((Line = fs.ReadLine()) == null || int.Parse(Line) != 0)
-                {
-                    throw new Exception("CPE error.");
-                }
-
-                // spm (strokes per minute). convert it to pt/stroke
+            string[] pointLine;
+            DataPoint surf_point;
+            for (int point = 0; point < card.PointCount; point++)
+            {
                 if ((Line = fs.ReadLine()) == null)
                 {
-                    throw new Exception("SPM error.");
+                    throw new Exception("Missing POS & Load points.");
+                }
+
+                // Checked before each add, so a card shorter than the declared count fails here
+                // rather than overrunning.
+                if(card.Full(card_type))
+                {
+                    throw new Exception("POS & Load buffer overflow.");
+                }
+
+                pointLine = Line.Split(',');
+
+                // The load is truncated to an integer; position keeps its fraction.
+                surf_point = new DataPoint(float.Parse(pointLine[0]), (int)float.Parse(pointLine[1]));
+
+                card.AddPoint(card_type, surf_point);
+
+                if(surf_point.Load < evt.CardsMinLoad)
+                {
+                    evt.CardsMinLoad = surf_point.Load;
+                }
+                if (surf_point.Load > evt.CardsMaxLoad)
+                {
+                    evt.CardsMaxLoad = surf_point.Load;
+                }
+                if (surf_point.Position < evt.CardsMinPosn)
+                {
+                    evt.CardsMinPosn = surf_point.Position;
+                }
+                if (surf_point.Position > evt.CardsMaxPosn)
+                {
+                    evt.CardsMaxPosn = surf_point.Position;
+                }
+            }
+
+            // 90% sure not used
+            if ((Line = fs.ReadLine()) == null || int.Parse(Line) != 0)
+            {
+                throw new Exception("CPE error.");
+            }
+
+            // spm (strokes per minute). convert it to pt/stroke
+            if ((Line = fs.ReadLine()) == null)
+            {
+                throw new Exception("SPM error.");
+            }
+            else
+            {
+                float spm = float.Parse(Line);
+                if(spm > 0)
+                {
+                    // Converts strokes per minute back into a point count. For example 3 spm gives
+                    // 400. Convert rounds the value and throws when it is above 65535, which
+                    // happens for spm below about 0.0183.
+                    card.OriginalPointCount = System.Convert.ToUInt16(1200.0F / spm);
                 }
                 else
                 {
-                    float spm = float.Parse(Line);
-                    if(spm > 0)
-                    {
-                        // Converts strokes per minute back into a point count. For example 3 spm gives
-                        // 400. Convert rounds the value and throws when it is above 65535, which
-                        // happens for spm below about 0.0183.
-                        card.OriginalPointCount = System.Convert.ToUInt16(1200.0F / spm);
-                    }
-                    else
-                    {
-                        card.OriginalPointCount = card.PointCount;
-                    }
-                }
-
-                if ((Line = fs.ReadLine()) == null)
-                {
-                    throw new Exception("Stroke length error.");
-                }
-
-                // 90% sure not used
-                if ((Line = fs.ReadLine()) == null || int.Parse(Line) != 0)
-                {
-                    throw new Exception("Traveling valve load error.");
-                }
-
-                // 90% sure not used
-                if ((Line = fs.ReadLine()) == null || int.Parse(Line) != 0)
-                {
-                    throw new Exception("Standing valve load error.");
-                }
-
-                // 90% sure not used
-                if ((Line = fs.ReadLine()) == null || int.Parse(Line) != 1)
-                {
-                    throw new Exception("Date not set.");
-                }
-
-                if ((Line = fs.ReadLine()) == null)
-                {
-                    throw new Exception("Date missing.");
-                }
-
-                evt.Timestamp = DateTime.ParseExact(Line, "MM-dd-yyyy,  HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-
-                // 90% sure not used
-                if ((Line = fs.ReadLine()) == null)
-                {
-                    throw new Exception("Percent run time missing.");
+                    card.OriginalPointCount = card.PointCount;
                 }
             }
-            finally
+
+            if ((Line = fs.ReadLine()) == null)
             {
-                fs.Close();
+                throw new Exception("Stroke length error.");
             }
+
+            // 90% sure not used
+            if ((Line = fs.ReadLine()) == null || int.Parse(Line) != 0)
+            {
+                throw new Exception("Traveling valve load error.");
+            }
+
+            // 90% sure not used
+            if ((Line = fs.ReadLine()) == null || int.Parse(Line) != 0)
+            {
+                throw new Exception("Standing valve load error.");
+            }
+
+            // 90% sure not used
+            if ((Line = fs.ReadLine()) == null || int.Parse(Line) != 1)
+            {
+                throw new Exception("Date not set.");
+            }
+
+            if ((Line = fs.ReadLine()) == null)
+            {
+                throw new Exception("Date missing.");
+            }
+
+            evt.Timestamp = DateTime.ParseExact(Line, "MM-dd-yyyy,  HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+
+            // 90% sure not used
+            if ((Line = fs.ReadLine()) == null)
+            {
+                throw new Exception("Percent run time missing.");
+            }
+            fs.Close();
 
             evt.Add(card);
 
