@@ -128,8 +128,7 @@ namespace Lanrino.CommonPlatform
             bool found = false;
 
             string[] splitTagName = tagName.Split('~');
-            string tempTagLeft = null, tempTagRight = null;
-            tempTagLeft = splitTagName[0];
+            string tempTagLeft = splitTagName[0], tempTagRight = null;
             if (splitTagName.Length > 1)
                 tempTagRight = splitTagName[1];
             

@@ -1321,8 +1321,8 @@ namespace Lanrino.RPOC.Interface8500
             {
                 // For example, "0A03" gives Key_9 (0x0A = 10), then Key_Enter (3).
                 P8500KeyCode Key = (P8500KeyCode)byte.Parse(Data.Substring(I, 2), NumberStyles.HexNumber);
-                // 19 is the highest enum ordinal, Key_PumpIdle. Bytes above it are rejected.
-                if ((int)Key < 0 || (int)Key > 19)
+                // Bytes above the highest key, Key_PumpIdle, are rejected.
+                if (Key < P8500KeyCode.Key_1 || Key > P8500KeyCode.Key_PumpIdle)
                 {
                     throw new ArgumentException("Invalid KeyCode in data.", "Data");
                 }

@@ -654,7 +654,7 @@ namespace Lanrino.RPOC.Interface8500
 
                 foreach (P8500Command c in m_CommandList)
                 {
-                    if (MultipleCommandDelim) RequestText += (char)0x7e;
+                    if (MultipleCommandDelim) RequestText += CommandSplitter[0];
                     RequestText += c.ToString();
                     MultipleCommandDelim = true;
                 }
@@ -935,7 +935,7 @@ namespace Lanrino.RPOC.Interface8500
                     value = ns.ReadByte();
                     // End of stream or CR ends the reply; the CR is not stored.
                     if (value == -1 ||
-                        value == 0x0d) //  <CR>
+                        value == m_Protocol.FrameEnd)
                     {
                         break;
                     }

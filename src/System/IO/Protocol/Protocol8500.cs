@@ -66,8 +66,7 @@ namespace System.IO.Protocol
         {
             // Always four uppercase hex digits, e.g. 0x0A3F gives "0A3F", which UnFrame relies on
             // when it takes the last four characters.
-            string crcString = string.Format("{0:X4}", GetCheckValue(msg)).Trim();
-            return crcString;
+            return string.Format("{0:X4}", GetCheckValue(msg)).Trim();
         }
 
         /// <summary>
@@ -78,8 +77,6 @@ namespace System.IO.Protocol
         public override string[] UnFrame(string msg, DeviceType DevType)
         {
             string[] unFrame = new string[5];
-
-            //  5. UnFrame
 
             if ((byte)msg[0] != FrameStart(DevType))
             {

@@ -46,8 +46,7 @@ namespace System.IO.Protocol
         public override string GetCheckString(string msg)
         {
             // Always two hex digits, matching the two trailing characters UnFrame compares.
-            string sumString = string.Format("{0:X2}", GetCheckValue(msg)).Trim();
-            return sumString;
+            return string.Format("{0:X2}", GetCheckValue(msg)).Trim();
         }
 
          /// <summary>
@@ -57,8 +56,6 @@ namespace System.IO.Protocol
          public override string[] UnFrame(string msg, DeviceType DevType)
         {
             string[] unFrame = new string[5];
-
-            //  5. UnFrame
 
             if ((byte)msg[0] != FrameStart(DevType))
             {
