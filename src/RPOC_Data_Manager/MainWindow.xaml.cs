@@ -1,788 +1,778 @@
 using System;
-using System.IO.Ports;
 using System.Collections.Generic;
-
-using Microsoft.Win32;
+using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Ribbon;
+using System.Windows.Input;
 using System.Windows.Threading;
-
-
+using System.Xml.Serialization;
+using Microsoft.Win32;
+using Lanrino.CommonPlatform.Project;
+using Lanrino.RPOC.Interface8500;
+using Lanrino.RPOC.ParameterDefinitions;
+using Lanrino.RPOC.Parameters;
+using RPOC_Data_Manager.ParameterViews;
+using RPOC_Data_Manager.Utilities;
+using RPOC_Data_Manager.Windows;
 
 namespace RPOC_Data_Manager
 {
-    public partial class MainWindow : System.Windows.Controls.Ribbon.RibbonWindow
+    /// <summary>
+    /// The main window's state: the project (a ParameterUI shown as tabs), the definition set it
+    /// uses, the connection to the RTU and the tool windows opened from the ribbon.
+    /// </summary>
+    public partial class MainWindow : RibbonWindow
     {
         /// <summary>
-        /// Builds the expected-behaviour table for the controller's run-state logic. Each case
-        /// holds a seven-value indicator row, and each case's action list names the case that must
-        /// follow each command, actuator event, error clear or motion-sense change. A caller can
-        /// walk any action from any listed case and compare the controller against the expected row
-        /// of the resulting case.
+        /// Most parameters one "Read Groups" puts in a tab.
         /// </summary>
-        private StateMachineTest buildStateMachineCases()
+        private const int maxParamsInTab = 256;
+        /// <summary>
+        /// Most parameter numbers (of three hex digits) in one FC08 read.
+        /// </summary>
+        private const int maxParamsInRead = 32;
+
+        private ParameterDefinitionSet m_Parameters;
+        private ParameterUI m_Project;
+        private UserSettings m_UserSettings;
+        private RequestTransmit pipe;
+        private ApplicationState applicationState;
+        private ErrorHandler errorHandler;
+        private DispatcherTimer refreshTimer;
+        private bool isConnected;
+        private COMTrafficWindow trafficWindow;
+        private CPProjectNavWindow projectNavWindow;
+        private DataCollection dataCollection;
+        private DualAdvancedCardPlotting cardPlotting;
+
+        public MainWindow()
         {
-            // The object starts empty. Cases must be added before any call to getCase, because
-            // every action result below is looked up from the case list.
-            StateMachineTest test = new StateMachineTest();
-            // Every Expected row has exactly seven entries, and the same position means the same
-            // indicator in every row. The first entry is 3 in the six RST cases, 1 in every SOFT
-            // case without RST, and 0 otherwise. The fourth entry is 1 in every RST and INHIB
-            // case. The fifth entry is 1 exactly in the cases whose name contains FORCE. The sixth
-            // entry is 1 only in the eight STOPPED_ON and MOVING_OFF variants that carry neither
-            // FORCE nor INHIB. Keep these patterns when adding a case, or the new row will
-            // disagree with its neighbours. Example: NORMAL_ON_SOFT_FORCE is NORMAL_ON
-            // {0,1,1,0,0,0,1} with the first entry set to 1 and the fifth set to 1, giving
-            // {1,1,1,0,1,0,1}.
-            test.Case = new List<StateMachineCase>()   
-            {
-                new StateMachineCase(){Case=testCases.NORMAL_ON,Expected=new List<int>{0,1,1,0,0,0,1}},
-                new StateMachineCase(){Case=testCases.NORMAL_OFF,Expected=new List<int>{0,0,0,0,0,0,0}},
-                new StateMachineCase(){Case=testCases.STOPPED_ON,Expected=new List<int>{0,1,0,0,0,1,1}},
-                new StateMachineCase(){Case=testCases.MOVING_OFF,Expected=new List<int>{0,0,1,0,0,1,0}},
-                new StateMachineCase(){Case=testCases.MOVING_RST,Expected=new List<int>{3,1,1,1,0,0,0}},
-                new StateMachineCase(){Case=testCases.NORMAL_RST,Expected=new List<int>{3,0,0,1,0,0,0}},
-                new StateMachineCase(){Case=testCases.MOVING_RST_INHIB,Expected=new List<int>{3,1,1,1,0,0,0}},
-                new StateMachineCase(){Case=testCases.NORMAL_RST_INHIB,Expected=new List<int>{3,0,0,1,0,0,0}},
-                new StateMachineCase(){Case=testCases.MOVING_RST_FORCE,Expected=new List<int>{3,1,1,1,1,0,0}},
-                new StateMachineCase(){Case=testCases.NORMAL_RST_FORCE,Expected=new List<int>{3,0,0,1,1,0,0}},
-                new StateMachineCase(){Case=testCases.MOVING_INHIB,Expected=new List<int>{0,1,1,1,0,0,0}},
-                new StateMachineCase(){Case=testCases.NORMAL_INHIB,Expected=new List<int>{0,0,0,1,0,0,0}},
-                new StateMachineCase(){Case=testCases.NORMAL_FORCE,Expected=new List<int>{0,1,1,0,1,0,1}},
-                new StateMachineCase(){Case=testCases.STOPPED_FORCE,Expected=new List<int>{0,0,0,0,1,0,1}},
-
-                new StateMachineCase(){Case=testCases.NORMAL_ON_SOFT,Expected=new List<int>{1,1,1,0,0,0,1}},
-                new StateMachineCase(){Case=testCases.NORMAL_OFF_SOFT,Expected=new List<int>{1,0,0,0,0,0,0}},
-                new StateMachineCase(){Case=testCases.STOPPED_ON_SOFT,Expected=new List<int>{1,1,0,0,0,1,1}},
-                new StateMachineCase(){Case=testCases.MOVING_OFF_SOFT,Expected=new List<int>{1,0,1,0,0,1,0}},
-                new StateMachineCase(){Case=testCases.STOPPED_ON_MOVING,Expected=new List<int>{0,1,1,0,0,1,1}},
-                new StateMachineCase(){Case=testCases.MOVING_OFF_STOPPED,Expected=new List<int>{0,0,0,0,0,1,0}},
-                new StateMachineCase(){Case=testCases.MOVING_OFF_SOFT_INHIB,Expected=new List<int>{1,1,1,1,0,0,0}},
-                new StateMachineCase(){Case=testCases.NORMAL_OFF_SOFT_INHIB,Expected=new List<int>{1,0,0,1,0,0,0}},
-                new StateMachineCase(){Case=testCases.MOVING_INHIB_FORCE,Expected=new List<int>{0,1,1,1,1,0,0}},
-                new StateMachineCase(){Case=testCases.NORMAL_INHIB_FORCE,Expected=new List<int>{0,0,0,1,1,0,0}},
-                new StateMachineCase(){Case=testCases.NORMAL_ON_SOFT_FORCE,Expected=new List<int>{1,1,1,0,1,0,1}},
-                new StateMachineCase(){Case=testCases.STOPPED_ON_SOFT_FORCE,Expected=new List<int>{1,0,0,0,1,0,1}},
-                new StateMachineCase(){Case=testCases.STOPPED_ON_SOFT_MOVING,Expected=new List<int>{1,1,1,0,0,1,1}},
-                new StateMachineCase(){Case=testCases.MOVING_OFF_SOFT_STOPPED,Expected=new List<int>{1,0,0,0,0,1,0}},
-                new StateMachineCase(){Case=testCases.MOVING_OFF_SOFT_INHIB_FORCE,Expected=new List<int>{1,1,1,1,1,0,0}},
-                new StateMachineCase(){Case=testCases.NORMAL_OFF_SOFT_INHIB_FORCE,Expected=new List<int>{1,0,0,1,1,0,0}},
-
-            };
-
-            // In every action list, a CMD_ action and the matching ACT_ action lead to the same
-            // case, so a command and the actuator event it reports are treated alike. From
-            // NORMAL_ON, run actions keep the state, idle goes to NORMAL_OFF, and off goes to
-            // NORMAL_RST. SENSE_OFF marks motion lost while running and leads to STOPPED_ON. Only
-            // one sense event is listed per case, the one that changes the motion reading from
-            // what this case expects.
-            test.setActions(testCases.NORMAL_ON, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_ON)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_OFF)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_OFF)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.STOPPED_ON)}
-            });
-            // This case is the idle counterpart of NORMAL_ON. Its run and idle transitions mirror
-            // NORMAL_ON's, and CLR_ERR stays here. SENSE_ON, meaning motion while idle, leads to
-            // MOVING_OFF.
-            test.setActions(testCases.NORMAL_OFF, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_ON)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_OFF)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_OFF)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_OFF)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.MOVING_OFF)}
-            });
-            // A run request leaves STOPPED_ON unchanged; only idle, off, soft, inhibit, force,
-            // error clear or sensed motion moves it. CLR_ERR returns to NORMAL_OFF rather than to
-            // NORMAL_ON.
-            test.setActions(testCases.STOPPED_ON, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.STOPPED_ON)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.STOPPED_ON)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_OFF)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_OFF)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_OFF)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.STOPPED_ON_MOVING)}
-            });
-            // Unlike the other idle cases, CMD_OFF here leads to MOVING_RST, so motion is kept
-            // across the reset. A run request leads back to NORMAL_ON.
-            test.setActions(testCases.MOVING_OFF, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_ON)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.MOVING_OFF)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.MOVING_OFF)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.MOVING_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.MOVING_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.MOVING_OFF_STOPPED)}
-            });
-            // The RST cases ignore run, idle, off, soft and inhibit actions. Only ACT_FORCE,
-            // CLR_ERR and a sense change leave them. CLR_ERR from any plain RST case goes to
-            // NORMAL_ON.
-            test.setActions(testCases.MOVING_RST, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.MOVING_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.MOVING_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.MOVING_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.MOVING_RST)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.NORMAL_RST)}
-            });
-            // This is the stationary twin of MOVING_RST. SENSE_ON moves to MOVING_RST, and
-            // MOVING_RST's SENSE_OFF comes back here, so the pair form a loop on motion sensing
-            // alone.
-            test.setActions(testCases.NORMAL_RST, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.MOVING_RST)}
-            });
-            // MOVING_RST_INHIB and NORMAL_RST_INHIB appear in the case list, but no action list
-            // here leads into them. They can only be used as starting cases. Every ignored action
-            // drops the inhibit part and goes to MOVING_RST. CLR_ERR keeps the inhibit and goes to
-            // MOVING_INHIB.
-            test.setActions(testCases.MOVING_RST_INHIB, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.MOVING_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.MOVING_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.MOVING_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.MOVING_RST)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.MOVING_INHIB)},
-                new StateMachineAction(){Action=testActions.CLR_INHIB,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.NORMAL_RST)}
-            });
-            // This case has the same shape as MOVING_RST_INHIB, but is anchored on NORMAL_RST.
-            // CLR_ERR goes to NORMAL_INHIB and CLR_INHIB goes to NORMAL_RST.
-            test.setActions(testCases.NORMAL_RST_INHIB, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.CLR_INHIB,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.MOVING_RST)}
-            });
-            // Force overrides the reset. Every command and actuator event stays here. CLR_ERR
-            // keeps the force and goes to NORMAL_FORCE, while CLR_FORCE keeps the reset and goes
-            // to MOVING_RST.
-            test.setActions(testCases.MOVING_RST_FORCE, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.MOVING_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_FORCE,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)}
-            });
-            // This case is the stationary twin of MOVING_RST_FORCE. SENSE_ON leads back to
-            // MOVING_RST_FORCE, and CLR_FORCE falls to NORMAL_RST.
-            test.setActions(testCases.NORMAL_RST_FORCE, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_FORCE,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.MOVING_RST_FORCE)}
-            });
-            // Inhibit cases ignore run and idle, but off still resets to NORMAL_RST, which has no
-            // inhibit flag. CLR_ERR keeps this case, CLR_INHIB resumes at NORMAL_ON, and SENSE_OFF
-            // leads to NORMAL_INHIB.
-            test.setActions(testCases.MOVING_INHIB, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.MOVING_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.MOVING_INHIB)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.MOVING_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.MOVING_INHIB)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.MOVING_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.MOVING_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.MOVING_INHIB)},
-                new StateMachineAction(){Action=testActions.CLR_INHIB,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.NORMAL_INHIB)}
-            });
-            // This case mirrors MOVING_INHIB without motion. SENSE_ON leads to MOVING_INHIB, and
-            // MOVING_INHIB's SENSE_OFF leads back here.
-            test.setActions(testCases.NORMAL_INHIB, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_INHIB)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_INHIB)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.CLR_INHIB,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.MOVING_INHIB)}
-            });
-            // Force cases ignore run and idle. CMD_OFF and ACT_OFF keep the force and go to
-            // NORMAL_RST_FORCE. CLR_FORCE returns to NORMAL_ON. This list ends with a trailing
-            // comma, which the C# collection initializer accepts.
-            test.setActions(testCases.NORMAL_FORCE, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_FORCE,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.STOPPED_FORCE)},
-
-            });
-            // STOPPED_FORCE is reached from NORMAL_FORCE by SENSE_OFF and left by SENSE_ON back to
-            // NORMAL_FORCE. Its other transitions match NORMAL_FORCE, except that soft leads to
-            // STOPPED_ON_SOFT_FORCE.
-            test.setActions(testCases.STOPPED_FORCE, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.STOPPED_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.STOPPED_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.STOPPED_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.STOPPED_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.STOPPED_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.STOPPED_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_FORCE,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.NORMAL_FORCE)}
-            });
-            // The SOFT cases track their non-soft counterparts, with SOFT kept on run, idle and
-            // sense changes. CLR_ERR drops the soft part: from here it goes to NORMAL_ON, and from
-            // the idle soft cases it goes to NORMAL_OFF. ACT_INHIB goes to NORMAL_OFF_SOFT_INHIB
-            // even though this case is running.
-            test.setActions(testCases.NORMAL_ON_SOFT, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.STOPPED_ON_SOFT)}
-            });
-            // Run and idle move between this case and NORMAL_ON_SOFT. SENSE_ON leads to
-            // MOVING_OFF_SOFT, just as NORMAL_OFF leads to MOVING_OFF.
-            test.setActions(testCases.NORMAL_OFF_SOFT, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_OFF)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.MOVING_OFF_SOFT)}
-            });
-            // This is the soft version of STOPPED_ON. Run requests stay here, and SENSE_ON leads
-            // to STOPPED_ON_SOFT_MOVING.
-            test.setActions(testCases.STOPPED_ON_SOFT, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.STOPPED_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.STOPPED_ON_SOFT)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_OFF)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.STOPPED_ON_SOFT_MOVING)}
-            });
-            // As with MOVING_OFF, CMD_OFF keeps motion and goes to MOVING_RST, and the soft part
-            // is dropped on reset. ACT_INHIB keeps both motion and soft, and goes to
-            // MOVING_OFF_SOFT_INHIB.
-            test.setActions(testCases.MOVING_OFF_SOFT, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.MOVING_OFF_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.MOVING_OFF_SOFT)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.MOVING_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.MOVING_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.MOVING_OFF_SOFT_STOPPED)}
-            });
-            // The name combines STOPPED_ON with a later motion sense. Its row adds the third
-            // indicator to STOPPED_ON's row: {0,1,0,0,0,1,1} becomes {0,1,1,0,0,1,1}. SENSE_OFF
-            // returns to STOPPED_ON, so motion can toggle between the two cases indefinitely.
-            test.setActions(testCases.STOPPED_ON_MOVING, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.STOPPED_ON_MOVING)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.STOPPED_ON_MOVING)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_OFF)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_OFF)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT_MOVING)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT_MOVING)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.STOPPED_ON)}
-            });
-            // This is the reverse of STOPPED_ON_MOVING. It is reached from MOVING_OFF by SENSE_OFF
-            // and returns there on SENSE_ON. Its row clears the third indicator of MOVING_OFF:
-            // {0,0,1,0,0,1,0} becomes {0,0,0,0,0,1,0}.
-            test.setActions(testCases.MOVING_OFF_STOPPED, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_ON)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.MOVING_OFF_STOPPED)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.MOVING_OFF_STOPPED)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_STOPPED)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_STOPPED)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_OFF)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.MOVING_OFF)}
-            });
-            // Inhibit with soft ignores run, idle and soft actions. CLR_INHIB resumes soft running
-            // at NORMAL_ON_SOFT, while CLR_ERR keeps the inhibit but drops soft, going to
-            // MOVING_INHIB.
-            test.setActions(testCases.MOVING_OFF_SOFT_INHIB, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.MOVING_INHIB)},
-                new StateMachineAction(){Action=testActions.CLR_INHIB,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)}
-            });
-            // This is the stationary twin of MOVING_OFF_SOFT_INHIB, joined to it by SENSE_ON and
-            // SENSE_OFF. CLR_ERR goes to NORMAL_INHIB and CLR_INHIB goes to NORMAL_ON_SOFT.
-            test.setActions(testCases.NORMAL_OFF_SOFT_INHIB, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.CLR_INHIB,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)}
-            });
-            // Inhibit and force are both set here, so the list has both CLR_INHIB and CLR_FORCE,
-            // and each clear removes only its own flag. Example: CLR_INHIB goes to NORMAL_FORCE,
-            // and CLR_FORCE goes to MOVING_INHIB. CLR_ERR leaves the case unchanged.
-            test.setActions(testCases.MOVING_INHIB_FORCE, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.MOVING_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.MOVING_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.MOVING_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.MOVING_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.MOVING_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.MOVING_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.MOVING_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_INHIB,Result=test.getCase(testCases.NORMAL_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_FORCE,Result=test.getCase(testCases.MOVING_INHIB)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)}
-            });
-            // This is the stationary twin of MOVING_INHIB_FORCE, joined to it by SENSE_ON and
-            // SENSE_OFF. Off keeps the force and goes to NORMAL_RST_FORCE, and soft adds the soft
-            // part, going to NORMAL_OFF_SOFT_INHIB_FORCE.
-            test.setActions(testCases.NORMAL_INHIB_FORCE, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_INHIB,Result=test.getCase(testCases.NORMAL_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_FORCE,Result=test.getCase(testCases.NORMAL_INHIB)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.MOVING_INHIB_FORCE)}
-            });
-            // Unlike most cases, this case lists SENSE_ON and not SENSE_OFF, and SENSE_ON leaves
-            // it unchanged. CLR_ERR drops the soft part and goes to NORMAL_FORCE. CLR_FORCE drops
-            // the force part and goes to NORMAL_ON_SOFT.
-            test.setActions(testCases.NORMAL_ON_SOFT_FORCE, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_FORCE,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)}
-            });
-            // SENSE_ON leads to NORMAL_ON_SOFT_FORCE. CLR_ERR drops the soft part and goes to
-            // STOPPED_FORCE, keeping the stopped reading.
-            test.setActions(testCases.STOPPED_ON_SOFT_FORCE, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.STOPPED_ON_SOFT_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.STOPPED_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.STOPPED_ON_SOFT_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.STOPPED_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.STOPPED_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.STOPPED_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_FORCE,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)}
-            });
-            // This is the soft version of STOPPED_ON_MOVING. SENSE_OFF returns to STOPPED_ON_SOFT,
-            // and CLR_ERR goes to NORMAL_ON.
-            test.setActions(testCases.STOPPED_ON_SOFT_MOVING, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.STOPPED_ON_SOFT_MOVING)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.STOPPED_ON_SOFT_MOVING)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT_MOVING)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.STOPPED_ON_SOFT_MOVING)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_ON)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.STOPPED_ON_SOFT)}
-            });
-            // This is the soft version of MOVING_OFF_STOPPED. A run request goes to
-            // NORMAL_ON_SOFT, SENSE_ON returns to MOVING_OFF_SOFT, and CLR_ERR goes to NORMAL_OFF.
-            test.setActions(testCases.MOVING_OFF_SOFT_STOPPED, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_ON_SOFT)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.MOVING_OFF_SOFT_STOPPED)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.MOVING_OFF_SOFT_STOPPED)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_STOPPED)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_STOPPED)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_OFF)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.MOVING_OFF_SOFT)}
-            });
-            // All flags except reset are set here. Every command and actuator event stays in this
-            // case, and each clear removes one part. CLR_ERR drops soft, going to
-            // MOVING_INHIB_FORCE. CLR_INHIB goes to NORMAL_ON_SOFT_FORCE. CLR_FORCE goes to
-            // MOVING_OFF_SOFT_INHIB.
-            test.setActions(testCases.MOVING_OFF_SOFT_INHIB_FORCE, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.MOVING_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_INHIB,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_FORCE,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.SENSE_OFF,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)}
-            });
-            // This is the stationary twin of MOVING_OFF_SOFT_INHIB_FORCE. Its row differs from
-            // that case's only in the second and third entries: {1,1,1,1,1,0,0} becomes
-            // {1,0,0,1,1,0,0}. CLR_ERR goes to NORMAL_INHIB_FORCE.
-            test.setActions(testCases.NORMAL_OFF_SOFT_INHIB_FORCE, new List<StateMachineAction>()
-            {
-                new StateMachineAction(){Action=testActions.CMD_RUN,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_RUN,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_IDLE,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_OFF,Result=test.getCase(testCases.NORMAL_RST_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CMD_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_SOFT,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.ACT_INHIB,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.ACT_FORCE,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB_FORCE)},
-
-                new StateMachineAction(){Action=testActions.CLR_ERR,Result=test.getCase(testCases.NORMAL_INHIB_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_INHIB,Result=test.getCase(testCases.NORMAL_ON_SOFT_FORCE)},
-                new StateMachineAction(){Action=testActions.CLR_FORCE,Result=test.getCase(testCases.NORMAL_OFF_SOFT_INHIB)},
-                new StateMachineAction(){Action=testActions.SENSE_ON,Result=test.getCase(testCases.MOVING_OFF_SOFT_INHIB_FORCE)}
-            });
-
-            // Action lists are set only for the cases shown above, and each result is looked up by
-            // getCase from the case list built first.
-            return test;
+            applicationState = ApplicationState.GetInstance();
+            m_UserSettings = UserSettings.Load();
+            pipe = RequestTransmit.GetInstance();
+            // Sends before Connect (offline or after a cancelled dialog) end in a connection error.
+            pipe.setProtocol(applicationState.Protocol_Type);
+            errorHandler = ErrorHandler.GetInstance();
+            // The folders the windows list and write into.
+            Directory.CreateDirectory(ProjectFolder);
+            Directory.CreateDirectory(DefinitionFolder);
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Globals.APPLICATION_DIRECTORY, "CPLink"));
+            refreshTimer = new DispatcherTimer();
+            refreshTimer.Tick += (sender, e) => refreshAllGroupsInTab(ParameterTabs.SelectedItem as ParameterTabView, false);
+
+            InitializeComponent();
+
+            SetValue(RTUParameterGroupProperty, Globals.defaultRTUParamGroupsMsg);
+            SetValue(TabRefreshRateProperty, 2f);
+            StatusBar.DataContext = errorHandler;
+            RecentDocumentsList.ItemsSource = m_UserSettings.RecentDocuments;
+            ShowProject(NewProject(Globals.defaultParamDefFile));
+
+            dataCollection = new DataCollection();
+            EventsTab.DataContext = applicationState;
+            EventsGrid.DataContext = dataCollection;
+            cardPlotting = new DualAdvancedCardPlotting(SurfaceGraph, DownholeGraph);
+            dataCollection.PropertyChanged += DataCollection_PropertyChanged;
         }
 
+        #region Start and close
+
+        /// <summary>
+        /// The program starts unconnected, so it asks how to start. Sending and retrieving first ask
+        /// for the project to send or retrieve into.
+        /// </summary>
+        private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            OfflineStartUpWindow startUp = new OfflineStartUpWindow(this);
+            startUp.ShowDialog();
+            switch (startUp.dialogResult)
+            {
+                case StartupType.MONITOR:
+                    Connect(false, ConnectionType.MONITOR);
+                    break;
+                case StartupType.SEND:
+                    OpenProject_Click(null, null);
+                    if (applicationState.IsProjectOpen)
+                        Connect(false, ConnectionType.SEND);
+                    break;
+                case StartupType.RETRIEVE:
+                    OpenProject_Click(null, null);
+                    if (applicationState.IsProjectOpen)
+                        Connect(false, ConnectionType.RETRIEVE);
+                    break;
+                case StartupType.EXISTING:
+                    OpenProject_Click(null, null);
+                    break;
+                case StartupType.EXIT:
+                    Close();
+                    break;
+            }
+        }
+
+        private void MainWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            refreshTimer.Stop();
+            m_UserSettings.Save();
+        }
+
+        private void Exit_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
+        #endregion
+
+        #region Connection
+
+        private void Connect_Click(object sender, RoutedEventArgs e)
+        {
+            Connect(true, ConnectionType.NONE);
+        }
+
+        /// <summary>
+        /// Shows the connect dialog; on Connect, the RTU is monitored (open tabs read), sent the
+        /// project's writable parameters, or has all of them retrieved. A mode given here is used
+        /// in place of the dialog's choice.
+        /// </summary>
+        private void Connect(bool showModeChoice, ConnectionType mode)
+        {
+            ConnectWindow connect = new ConnectWindow(this, showModeChoice);
+            connect.ShowDialog();
+            if (connect.dialogResult == ConnectionType.NONE)
+                return;
+            if (mode == ConnectionType.NONE)
+                mode = connect.dialogResult;
+
+            pipe.setProtocol(applicationState.Protocol_Type);
+            isConnected = true;
+            errorHandler.ClearError();
+
+            List<Parameter> parameters = new List<Parameter>();
+            switch (mode)
+            {
+                case ConnectionType.SEND:
+                    foreach (ParameterTabView tab in m_Project.paramTabViews)
+                        tab.generateUniqueListOfRWParameters(parameters, false);
+                    ShowErrors(parameters.Count == 0 ? new DataManagerError(Globals.errorCode.ERROR_8500_NO_PARAM_SEND, ErrorType.STATUSBAR) : writeParameters(parameters), true);
+                    break;
+                case ConnectionType.RETRIEVE:
+                    List<ParameterView> parsed = new List<ParameterView>();
+                    foreach (ParameterTabView tab in m_Project.paramTabViews)
+                        tab.generateUniqueListOfParameters(parameters, parsed, false);
+                    ShowErrors(parameters.Count == 0 ? new DataManagerError(Globals.errorCode.ERROR_8500_NO_PARAM_READ, ErrorType.STATUSBAR) : readParameters(parameters), true);
+                    evaluateParsers(parsed);
+                    break;
+                default:
+                    foreach (ParameterTabView tab in m_Project.paramTabViews)
+                        refreshAllGroupsInTab(tab, true);
+                    break;
+            }
+        }
+
+        #endregion
+
+        #region Reading and writing parameters
+
+        /// <summary>
+        /// Reads every parameter of the tab from the RTU into its Value (pending edits are kept),
+        /// then evaluates the tab's parser views.
+        /// </summary>
+        private void refreshAllGroupsInTab(ParameterTabView tab, bool showErrors)
+        {
+            if (tab == null)
+                return;
+            List<Parameter> parameters = new List<Parameter>();
+            List<ParameterView> parsed = new List<ParameterView>();
+            tab.generateUniqueListOfParameters(parameters, parsed, false);
+            if (parameters.Count > 0)
+                ShowErrors(readParameters(parameters), showErrors);
+            evaluateParsers(parsed);
+        }
+
+        private void evaluateParsers(List<ParameterView> parsed)
+        {
+            foreach (ParameterView view in parsed)
+            {
+                Exception error = view.Parser.Evaluate(view.param);
+                if (error != null)
+                    errorHandler.ErrorMsg = view.param.Name + ": " + error.Message;
+            }
+        }
+
+        /// <summary>
+        /// FC08 reads of up to maxParamsInRead numbers; a number past three hex digits is read on
+        /// its own, where its length is not ambiguous.
+        /// </summary>
+        private DataManagerError readParameters(List<Parameter> parameters)
+        {
+            List<List<Parameter>> requests = new List<List<Parameter>>();
+            foreach (Parameter param in parameters.Where(p => pipe.isExtendedRead(p.Number)))
+                requests.Add(new List<Parameter>() { param });
+            List<Parameter> plain = parameters.Where(p => !pipe.isExtendedRead(p.Number)).ToList();
+            for (int i = 0; i < plain.Count; i += maxParamsInRead)
+                requests.Add(plain.GetRange(i, Math.Min(maxParamsInRead, plain.Count - i)));
+
+            foreach (List<Parameter> request in requests)
+            {
+                string[] response = pipe.FC08_Read(request.Select(p => p.Number).ToList());
+                DataManagerError error = pipe.validateResponse(response);
+                if (error != null)
+                    return error;
+
+                int length = response[0].Length - RequestTransmit.resultDataStartIndx - RequestTransmit.CRCLength;
+                string[] values = RequestTransmit.convertResponseToParameterValues(response[0].Substring(RequestTransmit.resultDataStartIndx, length));
+                if (values.Length != request.Count)
+                    return new DataManagerError(values.Length > request.Count ? Globals.errorCode.ERROR_8500_TOO_MANY : Globals.errorCode.ERROR_8500_NOT_ENOUGH, ErrorType.STATUSBAR);
+                for (int i = 0; i < values.Length; i++)
+                {
+                    if (request[i].HasChanged)
+                        continue;
+                    try
+                    {
+                        request[i].SetFromRTU(values[i]);
+                    }
+                    catch (Exception e)
+                    {
+                        return new DataManagerError("P" + request[i].Number + ": " + e.Message, ErrorType.STATUSBAR);
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Writes the tab's changed writable parameters to the RTU.
+        /// </summary>
+        private void writeAllParametersChangedInTab(ParameterTabView tab)
+        {
+            List<Parameter> parameters = new List<Parameter>();
+            tab.generateUniqueListOfRWParameters(parameters, true);
+            if (parameters.Count == 0)
+                return;
+            DataManagerError error = writeParameters(parameters);
+            if (error == null)
+                tab.HasChanged = false;
+            ShowErrors(error, false);
+        }
+
+        /// <summary>
+        /// FC12 writes of the parameters in the RTU's hex form: a number past three hex digits is
+        /// written on its own with four, as readParameters reads it, the rest in one write. A
+        /// parameter's changed flag is cleared when its write succeeds.
+        /// </summary>
+        private DataManagerError writeParameters(List<Parameter> parameters)
+        {
+            string[] values = new string[parameters.Count];
+            for (int i = 0; i < parameters.Count; i++)
+            {
+                try
+                {
+                    values[i] = parameters[i].ToRTU();
+                }
+                catch (Exception e)
+                {
+                    return new DataManagerError(Globals.errorCode.ERROR_8500_WRITE_FAILED, "P" + parameters[i].Number + ": " + e.Message, ErrorType.POPUP);
+                }
+            }
+            List<int> plain = new List<int>();
+            for (int i = 0; i < parameters.Count; i++)
+            {
+                if (!pipe.isExtendedRead(parameters[i].Number))
+                {
+                    plain.Add(i);
+                    continue;
+                }
+                DataManagerError alone = pipe.validateResponse(pipe.FC12_Write(parameters[i].Number.ToString("X4") + values[i]));
+                if (alone != null)
+                    return alone;
+                parameters[i].cancelChange(false);
+            }
+            if (plain.Count == 0)
+                return null;
+            string[] response = pipe.FC12_Write(plain.Select(i => parameters[i].Number).ToArray(), plain.Select(i => values[i]).ToArray());
+            DataManagerError error = (response == null) ? new DataManagerError(Globals.errorCode.ERROR_8500_WRITE_FAILED, ErrorType.STATUSBAR) : pipe.validateResponse(response);
+            if (error == null)
+            {
+                foreach (int i in plain)
+                    parameters[i].cancelChange(false);
+            }
+            return error;
+        }
+
+        /// <summary>
+        /// Executes a command parameter on the RTU (FC15).
+        /// </summary>
+        private void writeCommandParameter(Parameter param)
+        {
+            if (param == null)
+                return;
+            ShowErrors(pipe.validateResponse(pipe.FC15_Write(param.Number.ToString("X3"))), false);
+        }
+
+        private void CmdButton_Click(object sender, RoutedEventArgs e)
+        {
+            ParameterView view = ((FrameworkElement)sender).DataContext as ParameterView;
+            if (view != null)
+                writeCommandParameter(view.param);
+        }
+
+        /// <summary>
+        /// Pop-up errors go to a box only when showErrors is set; every error reaches the status bar.
+        /// </summary>
+        private void ShowErrors(DataManagerError error, bool showErrors)
+        {
+            if (error == null)
+                return;
+            if (showErrors)
+                errorHandler.ShowError(error);
+            errorHandler.ErrorMsg = error.Message();
+        }
+
+        private void RefreshTab_Click(object sender, RoutedEventArgs e)
+        {
+            refreshAllGroupsInTab(ParameterTabs.SelectedItem as ParameterTabView, true);
+        }
+
+        private void WriteTab_Click(object sender, RoutedEventArgs e)
+        {
+            ParameterTabView tab = ParameterTabs.SelectedItem as ParameterTabView;
+            if (tab != null)
+                writeAllParametersChangedInTab(tab);
+        }
+
+        private void AutoRefresh_Checked(object sender, RoutedEventArgs e)
+        {
+            float seconds = (float)GetValue(TabRefreshRateProperty);
+            refreshTimer.Interval = TimeSpan.FromSeconds(seconds > 0 ? seconds : 1);
+            refreshTimer.Start();
+        }
+
+        private void AutoRefresh_Unchecked(object sender, RoutedEventArgs e)
+        {
+            refreshTimer.Stop();
+        }
+
+        /// <summary>
+        /// Editing a parameter stops the auto-refresh, so a read does not overwrite the edit.
+        /// </summary>
+        private void AutoRefresh_PreviewGotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            refreshTimer.Stop();
+            SetValue(isAutoRefreshProperty, false);
+        }
+
+        #endregion
+
+        #region Tabs of parameter groups
+
+        private void RTUParamGroupBox_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            if ((string)GetValue(RTUParameterGroupProperty) == Globals.defaultRTUParamGroupsMsg)
+                SetValue(RTUParameterGroupProperty, "");
+        }
+
+        /// <summary>
+        /// Reads the typed groups (e.g. "30-40,1020") into a new tab of the parameters the
+        /// definition holds, and reads them from the RTU when connected.
+        /// </summary>
+        private void ReadGroups_Click(object sender, RoutedEventArgs e)
+        {
+            string groups = (string)GetValue(RTUParameterGroupProperty) ?? "";
+            List<int> numbers = new List<int>();
+            foreach (string group in groups.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] ends = group.Split('-');
+                int first, last;
+                if (!int.TryParse(ends[0].Trim(), out first))
+                {
+                    ShowErrors(new DataManagerError(Globals.errorCode.ERROR_PARAM_STARTING_GROUP, group, ErrorType.POPUP), true);
+                    return;
+                }
+                last = first;
+                if (ends.Length > 2 || (ends.Length == 2 && !int.TryParse(ends[1].Trim(), out last)) || last < first)
+                {
+                    ShowErrors(new DataManagerError(Globals.errorCode.ERROR_PARAM_ENDING_GROUP, group, ErrorType.POPUP), true);
+                    return;
+                }
+                for (int number = first; number <= last; number++)
+                {
+                    if (m_Parameters.Definitions.GetParameterDefinition(number) != null && !numbers.Contains(number))
+                        numbers.Add(number);
+                    if (numbers.Count > maxParamsInTab)
+                    {
+                        ShowErrors(new DataManagerError(Globals.errorCode.ERROR_PARAM_LIMIT_EXCEEDED, ErrorType.POPUP), true);
+                        return;
+                    }
+                }
+            }
+            if (numbers.Count == 0)
+            {
+                ShowErrors(new DataManagerError(Globals.errorCode.ERROR_PARAM_NOT_IN_PARAM_DEF, groups, ErrorType.STATUSBAR), false);
+                return;
+            }
+
+            ParameterSetView set = new ParameterSetView() { Name = groups };
+            foreach (int number in numbers)
+                set.parameterViews.Add(new ParameterView() { Number = number });
+            set.linkParameterViewsToDatabase(m_Project.paramDB, true);
+            ParameterTabView tab = new ParameterTabView() { Header = groups };
+            tab.paramSetViews.Add(set);
+            m_Project.paramTabViews.Add(tab);
+            ShowTabs(tab);
+            if (isConnected)
+                refreshAllGroupsInTab(tab, true);
+        }
+
+        /// <summary>
+        /// A view of one parameter of the database for a caller's own use; it is linked through
+        /// the given group (which gains any hidden views it needs) but not left in it.
+        /// </summary>
+        private void createVolitileParameterView(ParameterDatabase paramDB, int number, ParameterSetView setView, out ParameterView view)
+        {
+            view = new ParameterView() { Number = number };
+            setView.parameterViews.Add(view);
+            setView.linkParameterViewsToDatabase(paramDB, true);
+            setView.parameterViews.Remove(view);
+        }
+
+        private void ShowTabs(ParameterTabView selected)
+        {
+            ParameterTabs.ItemsSource = null;
+            ParameterTabs.ItemsSource = m_Project.paramTabViews;
+            ParameterTabs.SelectedItem = selected ?? m_Project.paramTabViews.FirstOrDefault();
+        }
+
+        #endregion
+
+        #region Projects
+
+        private static string ProjectFolder
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Globals.APPLICATION_DIRECTORY, Globals.PROJECT_DIRECTORY); }
+        }
+
+        private static string DefinitionFolder
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Globals.APPLICATION_DIRECTORY, Globals.PARAMDEF_DIRECTORY); }
+        }
+
+        /// <summary>
+        /// The default definition shipped beside the program.
+        /// </summary>
+        internal static string DefaultDefinitionFile
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Globals.PARAMDEFDEFAULT_DIRECTORY, Globals.defaultParamDefFile + ".xml"); }
+        }
+
+        private ParameterUI NewProject(string definitionName)
+        {
+            ParameterUI project = new ParameterUI() { paramDefVersion = definitionName };
+            try
+            {
+                project.paramDB.parameterDefinitons = LoadDefinitions(definitionName);
+            }
+            catch (Exception except)
+            {
+                ErrorHandler.ShowError("Cannot load the parameter definition " + definitionName + ": " + except.Message);
+                project.paramDB.parameterDefinitons = new ParameterDefinitionSet();
+            }
+            return project;
+        }
+
+        /// <summary>
+        /// The named definition set from the program's data folder, or the default one; its
+        /// definitions are linked to their templates.
+        /// </summary>
+        private ParameterDefinitionSet LoadDefinitions(string definitionName)
+        {
+            string file = (string.IsNullOrEmpty(definitionName) || definitionName == Globals.defaultParamDefFile)
+                ? DefaultDefinitionFile : Path.Combine(DefinitionFolder, definitionName + ".xml");
+            ParameterDefinitionSet definitions;
+            using (FileStream stream = File.OpenRead(file))
+                definitions = (ParameterDefinitionSet)new XmlSerializer(typeof(ParameterDefinitionSet)).Deserialize(stream);
+            definitions.Clean();
+            errorHandler.ShowError(definitions.linkDefiniton2Template(), 10);
+            return definitions;
+        }
+
+        /// <summary>
+        /// Makes the project current: its parameters are joined to their definitions (unknown ones
+        /// are dropped), its views linked to its database and its tabs shown.
+        /// </summary>
+        private void ShowProject(ParameterUI project)
+        {
+            m_Project = project;
+            m_Parameters = project.paramDB.parameterDefinitons;
+            ParameterDatabase paramDB = project.paramDB;
+            for (int i = 0; i < paramDB.Parameters.Count; )
+            {
+                ParameterDefinition definition = m_Parameters.Definitions.GetParameterDefinition(paramDB.Parameters[i].Number);
+                if (definition == null)
+                {
+                    errorHandler.ShowError(new DataManagerError(Globals.errorCode.ERROR_PARAM_NOT_IN_PARAM_DEF,
+                        "Removing parameter #" + paramDB.Parameters[i].Number + " from database.", ErrorType.STATUSBAR));
+                    paramDB.Parameters.RemoveAt(i);
+                    continue;
+                }
+                paramDB.Parameters[i++].m_paramDef = definition;
+            }
+            foreach (ParameterTabView tab in project.paramTabViews)
+                foreach (ParameterSetView set in tab.paramSetViews)
+                    set.linkParameterViewsToDatabase(paramDB, true);
+            project.ClearAllHasChangedFlags();
+            // Hidden parameters too: loading set each Value, which marked it changed.
+            foreach (Parameter param in paramDB.Parameters)
+                param.cancelChange(false);
+            ShowTabs(null);
+        }
+
+        private void OpenProject_Click(object sender, RoutedEventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog() { DefaultExt = "xml", Filter = "XML Files (*.xml)|*.xml|All Files (*.*)|*.*" };
+            if (Directory.Exists(ProjectFolder))
+                dialog.InitialDirectory = ProjectFolder;
+            if (dialog.ShowDialog(this) == true)
+                OpenProject(dialog.FileName);
+        }
+
+        private void RecentDocument_Click(object sender, RoutedEventArgs e)
+        {
+            RecentFile file = ((FrameworkElement)sender).DataContext as RecentFile;
+            if (file != null)
+                OpenProject(file.Filepath);
+        }
+
+        private void OpenProject(string path)
+        {
+            try
+            {
+                ParameterUI project;
+                using (FileStream stream = File.OpenRead(path))
+                    project = (ParameterUI)new XmlSerializer(typeof(ParameterUI)).Deserialize(stream);
+                project.paramDB.parameterDefinitons = LoadDefinitions(project.paramDefVersion);
+                ShowProject(project);
+            }
+            catch (Exception except)
+            {
+                ErrorHandler.ShowError("Cannot open the project " + path + ": " + except.Message);
+                return;
+            }
+            SetCurrentProject(path);
+        }
+
+        private void SaveProject_Click(object sender, RoutedEventArgs e)
+        {
+            if (applicationState.IsProjectOpen)
+                SaveProject(applicationState.CurrentProjectPath);
+            else
+                SaveProjectAs_Click(sender, e);
+        }
+
+        private void SaveProjectAs_Click(object sender, RoutedEventArgs e)
+        {
+            Directory.CreateDirectory(ProjectFolder);
+            SaveFileDialog dialog = new SaveFileDialog() { DefaultExt = "xml", Filter = "XML Files (*.xml)|*.xml", InitialDirectory = ProjectFolder };
+            if (dialog.ShowDialog(this) == true)
+                SaveProject(dialog.FileName);
+        }
+
+        private void SaveProject(string path)
+        {
+            try
+            {
+                using (FileStream stream = new FileStream(path, FileMode.Create))
+                    new XmlSerializer(typeof(ParameterUI)).Serialize(stream, m_Project);
+            }
+            catch (Exception except)
+            {
+                ErrorHandler.ShowError("Cannot save the project " + path + ": " + except.Message);
+                return;
+            }
+            SetCurrentProject(path);
+        }
+
+        private void SetCurrentProject(string path)
+        {
+            applicationState.CurrentProjectPath = path;
+            applicationState.CurrentProjectName = Path.GetFileName(path);
+            applicationState.IsProjectOpen = true;
+            m_UserSettings.RecentDocuments.Add(new RecentFile() { Filename = Path.GetFileNameWithoutExtension(path), Filepath = path });
+            Title = "RPOC Data Manager - " + applicationState.CurrentProjectName;
+        }
+
+        #endregion
+
+        #region Events and dyno cards
+
+        private void DataCollection_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "CapturedEvent")
+                PlotCards();
+        }
+
+        private void PlotCards()
+        {
+            cardPlotting.ClearGraph();
+            cardPlotting.CreatePointCollectionsList(dataCollection.CapturedEvent);
+            cardPlotting.PlotPointCollections();
+        }
+
+        private void EventType_Changed(object sender, RoutedEventArgs e)
+        {
+            if (FaultEvents == null || AlarmEvents == null || PlainEvents == null)
+                return;
+            applicationState.EventType = (FaultEvents.IsChecked == true ? (int)EventCollectionType.Fault : 0)
+                                       | (AlarmEvents.IsChecked == true ? (int)EventCollectionType.Alarm : 0)
+                                       | (PlainEvents.IsChecked == true ? (int)EventCollectionType.Plain : 0);
+        }
+
+        private void EventsGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            System.Data.DataRowView row = EventsGrid.SelectedItem as System.Data.DataRowView;
+            if (row != null)
+                applicationState.EventID = (ushort)row["eventNum"];
+        }
+
+        private void CollectEvents_Click(object sender, RoutedEventArgs e)
+        {
+            applicationState.TransactionProgress = 0;
+            errorHandler.ShowError(dataCollection.CollectEvents());
+            EventProgress.Value = applicationState.TransactionProgress;
+        }
+
+        private void ClearEvents_Click(object sender, RoutedEventArgs e)
+        {
+            dataCollection.ClearEventData();
+            EventProgress.Value = 0;
+        }
+
+        private void ExportEvents_Click(object sender, RoutedEventArgs e)
+        {
+            SaveFileDialog dialog = new SaveFileDialog() { DefaultExt = Globals.EventFileExt, Filter = "Events (*.wevt)|*.wevt" };
+            if (dialog.ShowDialog(this) == true)
+                dataCollection.PocEventsDataSet.WriteXml(dialog.FileName, System.Data.XmlWriteMode.WriteSchema);
+        }
+
+        private void DownloadCards_Click(object sender, RoutedEventArgs e)
+        {
+            errorHandler.ShowError(dataCollection.DownloadCards());
+            // The download sets CapturedEvent before it adds the points, so plot them again.
+            PlotCards();
+        }
+
+        private void ClearCards_Click(object sender, RoutedEventArgs e)
+        {
+            dataCollection.ClearCardData();
+        }
+
+        /// <summary>
+        /// Saves the cards as a .wdyn file, or the card numbered in the ribbon as a .dyn file.
+        /// </summary>
+        private void ExportCards_Click(object sender, RoutedEventArgs e)
+        {
+            if (dataCollection.CapturedEvent == null)
+            {
+                errorHandler.ShowError(new DataManagerError(Globals.errorCode.ERROR_8500_NO_EVENT, ErrorType.STATUSBAR));
+                return;
+            }
+            SaveFileDialog dialog = new SaveFileDialog() { DefaultExt = Globals.DynoFileExt, Filter = "Cards (*.wdyn)|*.wdyn|One card (*.dyn)|*.dyn" };
+            if (dialog.ShowDialog(this) != true)
+                return;
+            int card;
+            if (dataCollection.IsDynFile(dialog.FileName) && int.TryParse(DynCardNumber.Text, out card))
+                dataCollection.CapturedEvent.SaveToDyn(card, dialog.FileName);
+            else if (dataCollection.IsDynoFile(dialog.FileName))
+                dataCollection.CapturedEvent.SaveToXML(dialog.FileName);
+        }
+
+        private void OpenEventsOrCards_Click(object sender, RoutedEventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog() { Filter = "Events and cards (*.wevt;*.wdyn;*.dyn)|*.wevt;*.wdyn;*.dyn" };
+            if (dialog.ShowDialog(this) != true)
+                return;
+            Exception error = null;
+            if (dataCollection.IsEventFile(dialog.FileName))
+                error = dataCollection.GetEventsFromXML(dialog.FileName);
+            else if (dataCollection.IsDynoFile(dialog.FileName))
+                error = dataCollection.GetDynoFromXML(dialog.FileName);
+            else if (dataCollection.IsDynFile(dialog.FileName))
+                error = dataCollection.GetDynFromXML(dialog.FileName);
+            if (error != null)
+                ErrorHandler.ShowError(error.Message);
+        }
+
+        #endregion
+
+        #region Tool windows
+
+        private void COMTraffic_Click(object sender, RoutedEventArgs e)
+        {
+            if (trafficWindow == null || !trafficWindow.IsOpen)
+                trafficWindow = new COMTrafficWindow(this);
+            trafficWindow.Show();
+            trafficWindow.Activate();
+        }
+
+        /// <summary>
+        /// Opens a definition file picked from the program's data folder (or the default file) in
+        /// the editor; a save writes the default file, or the file named for its product and
+        /// version in the data folder.
+        /// </summary>
+        private void DefinitionEditor_Click(object sender, RoutedEventArgs e)
+        {
+            ConfigFileExtractorWindow files = new ConfigFileExtractorWindow(this, Directory.Exists(DefinitionFolder) ? DefinitionFolder : null);
+            if (files.ShowDialog() != true)
+                return;
+            ConfigFileExtractor file = files.selectedPath ?? new ConfigFileExtractor(DefaultDefinitionFile);
+            ParameterDefinitionEditorWindow editor = new ParameterDefinitionEditorWindow(this, file, true);
+            if (editor.ShowDialog() != true)
+                return;
+            try
+            {
+                string path = DefaultDefinitionFile;
+                if (!file.isDefault)
+                {
+                    string[] version = editor.m_Parameters.productVersion.Split('.');
+                    path = Path.Combine(DefinitionFolder, editor.m_Parameters.productName + "_ParameterDefinition_v" + int.Parse(version[0]).ToString("D2")
+                        + int.Parse(version[1]).ToString("D2") + int.Parse(version[2]).ToString("D2") + ".xml");
+                }
+                XmlSerializerNamespaces namespaces = new XmlSerializerNamespaces();
+                namespaces.Add("", "");
+                using (FileStream stream = new FileStream(path, FileMode.Create))
+                    new XmlSerializer(typeof(ParameterDefinitionSet)).Serialize(stream, editor.m_Parameters, namespaces);
+            }
+            catch (Exception except)
+            {
+                ErrorHandler.ShowError("Cannot save the parameter definition: " + except.Message);
+            }
+        }
+
+        private void Merge_Click(object sender, RoutedEventArgs e)
+        {
+            new MergeWindow(this) { errHandler = errorHandler }.ShowDialog();
+        }
+
+        /// <summary>
+        /// Opens the navigator over a common-platform project folder; it fills the groups box.
+        /// </summary>
+        private void ProjectNavigator_Click(object sender, RoutedEventArgs e)
+        {
+            System.Windows.Forms.FolderBrowserDialog browser = new System.Windows.Forms.FolderBrowserDialog() { ShowNewFolderButton = false, Description = "Common-platform project folder" };
+            if (browser.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                return;
+            if (projectNavWindow != null && projectNavWindow.IsOpen)
+                projectNavWindow.Close();
+            projectNavWindow = new CPProjectNavWindow(this, new CP_Project(browser.SelectedPath), RTUParamGroupBox);
+            projectNavWindow.Show();
+        }
+
+        private void MapGenerator_Click(object sender, RoutedEventArgs e)
+        {
+            new CPRPCMapGengeratorWindow(this).ShowDialog();
+        }
+
+        #endregion
     }
 }
