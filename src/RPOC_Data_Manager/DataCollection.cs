@@ -166,7 +166,7 @@ namespace RPOC_Data_Manager
                     // leaves the length at zero or below.
                     int datalen = response[0].Length - RequestTransmit.CRCLength - RequestTransmit.resultDataStartIndx;
                     if (datalen > 0)
-                        response = (String[])RequestTransmit.convertResponseToParameterValues(
+                        response = RequestTransmit.convertResponseToParameterValues(
                             response[0].Substring(RequestTransmit.resultDataStartIndx, datalen));
                     else
                         return new DataManagerError(Globals.errorCode.ERROR_8500_SHORT_HEADER, ErrorType.POPUP);
