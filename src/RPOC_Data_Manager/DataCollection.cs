@@ -117,7 +117,7 @@ namespace RPOC_Data_Manager
                     // dropped, so the usable record text is Length - 9 characters long; a response
                     // shorter than 9 characters throws here.
                     int iEvents = response[0].Length;
-                    String subString = response[0].Substring(5, iEvents - 9);
+                    String subString = response[0].Substring(RequestTransmit.resultDataStartIndx, iEvents - RequestTransmit.resultDataStartIndx - RequestTransmit.CRCLength);
 
                     iReadResult = ParseEventDirectory(subString);
 
@@ -199,7 +199,7 @@ namespace RPOC_Data_Manager
 
                 int iEvents  = response[0].Length;
                 int responsecount = 0;
-                String subString = response[0].Substring(5, iEvents - 9);
+                String subString = response[0].Substring(RequestTransmit.resultDataStartIndx, iEvents - RequestTransmit.resultDataStartIndx - RequestTransmit.CRCLength);
                 string[] dataSet = { subString };
 
                 // Anything shorter than 17 characters cannot hold even one card header, which
@@ -354,10 +354,10 @@ namespace RPOC_Data_Manager
             if (applicationState.CardDataRequest == CardDataRequestType.Event)
                 command += String.Format( "{0:X3}", applicationState.EventID);
             else
-                command += String.Format("{0:X3}", (ushort) 0);
+                command += String.Format("{0:X3}", 0);
             // number of cards per live or last 4/8
             if (applicationState.CardDataRequest == Utilities.CardDataRequestType.Live)
-                command += String.Format( "{0:X1}", (ushort) 1 );
+                command += String.Format( "{0:X1}", 1 );
             else
                 command += String.Format("{0:X1}", applicationState.NumStrokes);
 
@@ -432,17 +432,17 @@ namespace RPOC_Data_Manager
 
         public bool IsEventFile(String filename)
         {
-            return filename.EndsWith(".wevt", StringComparison.OrdinalIgnoreCase);
+            return filename.EndsWith(Globals.DotEventFileExt, StringComparison.OrdinalIgnoreCase);
         }
 
         public bool IsDynoFile(String filename)
         {
-            return filename.EndsWith(".wdyn", StringComparison.OrdinalIgnoreCase);
+            return filename.EndsWith(Globals.DotDynoFileExt, StringComparison.OrdinalIgnoreCase);
         }
 
         public bool IsDynFile(String filename)
         {
-            return filename.EndsWith(".dyn", StringComparison.OrdinalIgnoreCase);
+            return filename.EndsWith(Globals.DotDynFileExt, StringComparison.OrdinalIgnoreCase);
         }
 
         public Exception GetEventsFromXML(String filename)

@@ -7,8 +7,7 @@ namespace RPOC_Data_Manager.Utilities
     public static class ListExtension
     {
         /// <summary>
-        /// Sorts in place into ascending CompareTo order. Every element must implement IComparable,
-        /// or the cast throws InvalidCastException.
+        /// Sorts in place into ascending CompareTo order, which is parameter number order.
         /// </summary>
         public static void BubbleSort(this IList<Parameter> o)
         {
@@ -16,14 +15,14 @@ namespace RPOC_Data_Manager.Utilities
             {
                 for (int j = 1; j <= i; j++)
                 {
-                    object o1 = o[j-1];
-                    object o2 = o[j];
-                    if (((IComparable)o1).CompareTo(o2) > 0)
+                    Parameter o1 = o[j-1];
+                    Parameter o2 = o[j];
+                    if (o1.CompareTo(o2) > 0)
                     {
                         // Removing o1 shifts o2 down one slot, so reinserting o1 at index j places
                         // it after o2.
-                        o.Remove((Parameter)o1);
-                        o.Insert(j, (Parameter)o1);
+                        o.Remove(o1);
+                        o.Insert(j, o1);
                     }
                 }
             }
