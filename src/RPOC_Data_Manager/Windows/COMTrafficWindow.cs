@@ -194,5 +194,5 @@ namespace RPOC_Data_Manager.Windows
             }
         }
         #endregion event handlers
-    }//end class TrafficCenter:Window
+    }//end class COMTrafficWindow:Window
 }//end namespace

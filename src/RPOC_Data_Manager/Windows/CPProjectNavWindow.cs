@@ -65,7 +65,6 @@ namespace RPOC_Data_Manager.Windows
             if (projectView.selectedParameter != null)
             {
                 CP_ParameterConfiguration paramTag = projectView.selectedParameter;
-                object ptr = paramTag.TagStruct.parentPtr;
 
                 CP_ParameterConfigurationFile file;
                 CP_ApplicationConfiguration app;

@@ -293,8 +293,8 @@ namespace RPOC_Data_Manager.Windows
             {
                 string _fpath = null;
                 _fpath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-                _fpath += "\\Lanrino\\ForeSite Edge Data Manager";
-                _fpath += "\\Parameter Definitions";
+                _fpath += "\\" + Globals.APPLICATION_DIRECTORY;
+                _fpath += "\\" + Globals.PARAMDEF_DIRECTORY;
                 string fullpath;
                 // productVersion must have at least three dot-separated integer parts; each part
                 // is written as two digits, e.g. "5.0.30" gives "_v050030".
@@ -328,7 +328,7 @@ namespace RPOC_Data_Manager.Windows
         {
             string CPLinkPath = null;
             CPLinkPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            CPLinkPath += "\\Lanrino\\ForeSite Edge Data Manager";
+            CPLinkPath += "\\" + Globals.APPLICATION_DIRECTORY;
             CPLinkPath += "\\CPLink";
             ConfigFileExtractorWindow myWindow = new ConfigFileExtractorWindow(this, CPLinkPath, null);
             myWindow.ShowDialog();

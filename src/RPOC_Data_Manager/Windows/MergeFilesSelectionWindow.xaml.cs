@@ -148,7 +148,7 @@ namespace RPOC_Data_Manager.Windows
             String initDir;
             if (applicationState.CurrentProjectPath == null || applicationState.CurrentProjectPath == "")
             {
-                initDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Lanrino\\ForeSite Edge Data Manager\\Projects";
+                initDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + Globals.APPLICATION_DIRECTORY + "\\" + Globals.PROJECT_DIRECTORY;
             }
             else
             {

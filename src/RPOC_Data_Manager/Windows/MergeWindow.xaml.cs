@@ -368,13 +368,13 @@ namespace RPOC_Data_Manager.Windows
                 // The name "defaultParameterDefinition" maps to the default file the main window
                 // loads, beside the program; any other name maps to a file of that name with
                 // ".xml" in the Parameter Definitions subfolder.
-                if (fileParam.paramDefVersion == "defaultParameterDefinition")
+                if (fileParam.paramDefVersion == Globals.defaultParamDefFile)
                 {
                     stream = new FileStream(MainWindow.DefaultDefinitionFile, FileMode.Open, FileAccess.Read);
                 }
                 else
                 {
-                    stream = new FileStream(theCommonPath + @"\Lanrino\ForeSite Edge Data Manager\Parameter Definitions\" +
+                    stream = new FileStream(theCommonPath + "\\" + Globals.APPLICATION_DIRECTORY + "\\" + Globals.PARAMDEF_DIRECTORY + "\\" +
                         fileParam.paramDefVersion + ".xml", FileMode.Open, FileAccess.Read);
                 }
                 XmlSerializer serial = new XmlSerializer(typeof(ParameterDefinitionSet));
@@ -586,8 +586,8 @@ namespace RPOC_Data_Manager.Windows
         /// </summary>
         private bool securityTest(SecurityLevel Sec)
         {
-            if (showRO && (int)Sec > 2) return true;
-            if (showRW && (int)Sec <= 2) return true;
+            if (showRO && Sec > SecurityLevel.Sec2) return true;
+            if (showRW && Sec <= SecurityLevel.Sec2) return true;
             return false;
         }
 
@@ -699,7 +699,7 @@ namespace RPOC_Data_Manager.Windows
             {
                 // When nothing is found, the first index is moved past the end so findDiff going
                 // backward stops at once and Previous is never enabled.
-                firstDiffIndx = (int)mergeGrid.Items.Count;
+                firstDiffIndx = mergeGrid.Items.Count;
             }
 
             lastDiffIndx = findDiff(lastDiffIndx, false);

@@ -65,14 +65,14 @@ namespace RPOC_Data_Manager.Windows
             if (this.m_Parameters == null)
                 this.m_Parameters = new ParameterDefinitionSet();
             // sort Templates.
-            ((this.m_Parameters.Templates as ParameterTemplateSet)).quickSort();
+            (this.m_Parameters.Templates as ParameterTemplateSet).quickSort();
 
             // Template lookup uses binarySearch, so Templates must stay sorted by name; this
             // relies on the quickSort above.
             InitializeComponent();
             this.lbTable.SelectedIndex = 0;
             if(this.lbTable.Items.Count > 0)
-                this.lbTemplate.SelectedItem = ((this.m_Parameters.Templates as ParameterTemplateSet)).binarySearch((this.lbTable.Items[0] as ParameterDefinition).Template);
+                this.lbTemplate.SelectedItem = (this.m_Parameters.Templates as ParameterTemplateSet).binarySearch((this.lbTable.Items[0] as ParameterDefinition).Template);
             this.saveFileBtn.IsEnabled = allowSaving;
         }
 
@@ -253,7 +253,7 @@ namespace RPOC_Data_Manager.Windows
             if(this.lbTable.SelectedItem != null)
             {
                 ParameterDefinition param = this.lbTable.SelectedItem as ParameterDefinition;
-                this.lbTemplate.SelectedItem = ((this.m_Parameters.Templates as ParameterTemplateSet)).binarySearch(param.Template);
+                this.lbTemplate.SelectedItem = (this.m_Parameters.Templates as ParameterTemplateSet).binarySearch(param.Template);
 
                 this.ParamSearch.Text = param.Number.ToString();
             }
