@@ -219,8 +219,6 @@ namespace RPOC_Data_Manager.Controls
         /// </summary>
         public void SelectParameter(CP_ParameterConfiguration myParam)
         {
-            object parentObj = myParam.TagStruct.parentPtr;
-            
             CP_ParameterConfigurationFile LogicalAppToRotateTo;
             CP_ApplicationConfiguration AppToRotateTo;
             CP_ModuleConfiguration ModuleToRotateTo;
@@ -231,7 +229,7 @@ namespace RPOC_Data_Manager.Controls
             GetTagHiarchy(myParam, out LogicalAppToRotateTo, out AppToRotateTo, out ModuleToRotateTo, out PointToRotateTo);
 
             //If Application in Hierarchy
-            if ((LogicalAppToRotateTo != null))
+            if (LogicalAppToRotateTo != null)
             {
                 // The item must have a generated container. ContainerFromItem returns null for an
                 // item not currently in the list.
@@ -248,7 +246,7 @@ namespace RPOC_Data_Manager.Controls
             }
 
             //If Module in Hierarchy
-            if ((ModuleToRotateTo != null))
+            if (ModuleToRotateTo != null)
             {
                 ContentPresenter contentPresenter = ModuleList.ItemContainerGenerator.ContainerFromItem(ModuleToRotateTo) as ContentPresenter;
                 Border OldBorderControl = contentPresenter.ContentTemplate.FindName("moduleBorder", contentPresenter) as Border;
@@ -261,7 +259,7 @@ namespace RPOC_Data_Manager.Controls
             }
 
             //If Point in Hierarchy
-            if ((PointToRotateTo != null))
+            if (PointToRotateTo != null)
             {
                 ContentPresenter contentPresenter = PointList.ItemContainerGenerator.ContainerFromItem(PointToRotateTo) as ContentPresenter;
                 Border OldBorderControl = contentPresenter.ContentTemplate.FindName("pointBorder", contentPresenter) as Border;
@@ -275,7 +273,7 @@ namespace RPOC_Data_Manager.Controls
             }
 
             //Select the parameter
-            if ((myParam != null))
+            if (myParam != null)
             {
                 ContentPresenter contentPresenter = ParamList.ItemContainerGenerator.ContainerFromItem(myParam) as ContentPresenter;
                 Border OldBorderControl = contentPresenter.ContentTemplate.FindName("paramBorder", contentPresenter) as Border;
