@@ -111,7 +111,7 @@ namespace RPOC_Data_Manager
             {
                 DataPoint Point = this[index];
 
-                DPoint = new System.Windows.Point(Point.Position, Point.Load);
+                DPoint = new System.Windows.Point(Point.Position, (float)Point.Load);
             }catch
             {
                 DPoint = new System.Windows.Point(0, 0);
