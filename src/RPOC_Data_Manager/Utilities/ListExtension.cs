@@ -1,6 +1,5 @@
 using Lanrino.RPOC.Parameters;
 using System.Collections.Generic;
-using System;
 
 namespace RPOC_Data_Manager.Utilities
 {
